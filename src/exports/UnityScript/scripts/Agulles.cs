@@ -1,0 +1,24 @@
+[System.Serializable]
+public class Agulles : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.GameObject bifurcacion;
+	public virtual void Start()
+	{
+		var railway = ((Railway_2x2_bifurc) bifurcacion.GetComponentInChildren(typeof(Railway_2x2_bifurc)));
+		railway.setPalanca(((UnityEngine.Component) ((UnityEngine.Component) this).transform).gameObject);
+	}
+	public virtual void Update()
+	{
+	}
+	public virtual void OnMouseUp()
+	{
+		var railway = ((Railway_2x2_bifurc) bifurcacion.GetComponentInChildren(typeof(Railway_2x2_bifurc)));
+		railway.changeState();
+	}
+	public Agulles()
+	{
+	}
+	public virtual void Main()
+	{
+	}
+}

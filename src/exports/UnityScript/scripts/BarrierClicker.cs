@@ -1,0 +1,13 @@
+[System.Serializable]
+public class BarrierClicker : UnityEngine.MonoBehaviour
+{
+	public virtual void Update()
+	{
+	}
+	public BarrierClicker()
+	{
+	}
+	public virtual void Main()
+	{
+	}
+}
