@@ -1,0 +1,16 @@
+using UnityEngine;
+using System;
+
+// The script of the scene OBB_DOWNLOAD1: world 1's expansion file. Downloading it is Google Play's
+// (its downloader library, on the Android side) and is not rebuilt here: the scene says so and goes back to the menu.
+[Serializable]
+public class DownloadObb1 : MonoBehaviour {
+	public static bool AutoDouwnLoad = false;
+
+	public virtual void Start()
+	{
+		Debug.Log("OBB_DOWNLOAD1: the expansion file download is Google Play's, not rebuilt here (auto " + AutoDouwnLoad + "); back to the menu");
+		AutoDouwnLoad = false;
+		Application.LoadLevel("intro_level");
+	}
+}

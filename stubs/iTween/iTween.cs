@@ -1,0 +1,106 @@
+// Stand-in for the iTween plug-in (iTween for Unity, a tweening library of the Asset Store): the part that
+// the game calls, written from its callers. ValueTo tweens a float from "from" to "to" over "time" seconds
+// after "delay" seconds (scaled game time), eased by "easetype" ("easeOutElastic", "easeOutQuad",
+// "easeOutCubic"; any other is linear), and sends by name to the GameObject (GameObject.SendMessage):
+// "onstart" (no argument) when the delay is over, "onupdate" (the float value) each frame, "oncomplete"
+// (no argument) at the end. easeOutCubic is iTween's easing function of that name.
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+	private GameObject target;
+	private float from, to, time, delay;
+	private string easetype, onstart, onupdate, oncomplete;
+	private float elapsed;
+	private bool started, finished;
+
+	public static void ValueTo (GameObject target, Hashtable args)
+	{
+		if (target == null || args == null)
+			return;
+		iTween tween = target.AddComponent<iTween> ();
+		tween.target = target;
+		tween.from = Number (args, "from", 0f);
+		tween.to = Number (args, "to", 1f);
+		tween.time = Number (args, "time", 1f);
+		tween.delay = Number (args, "delay", 0f);
+		tween.easetype = Text (args, "easetype");
+		tween.onstart = Text (args, "onstart");
+		tween.onupdate = Text (args, "onupdate");
+		tween.oncomplete = Text (args, "oncomplete");
+	}
+
+	private static float Number (Hashtable args, string key, float otherwise)
+	{
+		return args.ContainsKey (key) && args [key] != null ? Convert.ToSingle (args [key], System.Globalization.CultureInfo.InvariantCulture) : otherwise;
+	}
+
+	private static string Text (Hashtable args, string key)
+	{
+		return args.ContainsKey (key) && args [key] != null ? args [key].ToString () : null;
+	}
+
+	public void Update ()
+	{
+		if (finished || target == null)
+			return;
+		elapsed += Time.deltaTime;
+		if (elapsed < delay)
+			return;
+		if (!started) {
+			started = true;
+			if (onstart != null)
+				target.SendMessage (onstart);
+		}
+		float percent = time <= 0 ? 1f : Math.Min (1f, (elapsed - delay) / time);
+		if (onupdate != null)
+			target.SendMessage (onupdate, Ease (easetype, from, to, percent));
+		if (percent >= 1f) {
+			finished = true;
+			if (oncomplete != null)
+				target.SendMessage (oncomplete);
+			Destroy (this);
+		}
+	}
+
+	private static float Ease (string type, float start, float end, float value)
+	{
+		switch (type) {
+		case "easeOutElastic":
+			return easeOutElastic (start, end, value);
+		case "easeOutQuad":
+			return easeOutQuad (start, end, value);
+		case "easeOutCubic":
+			return easeOutCubic (start, end, value);
+		default:
+			return start + (end - start) * value;
+		}
+	}
+
+	public static float easeOutQuad (float start, float end, float value)
+	{
+		end -= start;
+		return -end * value * (value - 2) + start;
+	}
+
+	public static float easeOutCubic (float start, float end, float value)
+	{
+		value--;
+		end -= start;
+		return end * (value * value * value + 1) + start;
+	}
+
+	public static float easeOutElastic (float start, float end, float value)
+	{
+		end -= start;
+		if (value <= 0)
+			return start;
+		if (value >= 1)
+			return start + end;
+		float p = 0.3f;
+		float s = p / 4;
+		return (float)(end * Math.Pow (2, -10 * value) * Math.Sin ((value - s) * (2 * Math.PI) / p) + end + start);
+	}
+}
