@@ -15,7 +15,7 @@ public static class GlobalData
 	public static string RankURL = "http://127.0.0.1:" + ServerPort + "/rank";
 
 	// The Android expansion files of the worlds (Google Play downloads them): where the game looks for them.
-	public const string PackageName = "com.renmetra.trainbrain.cn";
+	public const string PackageName = "com.renmetra.trainbrain";
 	public static string LoadOBBPath = "/sdcard/Android/obb/" + PackageName + "/";
 	public static string LoadOBBPathmnt = "/mnt/sdcard/Android/obb/" + PackageName + "/";
 	public static string OBBName0 = "main.1." + PackageName + ".obb";
