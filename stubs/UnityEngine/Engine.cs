@@ -40,10 +40,12 @@ namespace UnityEngine
 		static List<Routine> routines = new List<Routine>();
 		static List<Action> posted = new List<Action>();
 		static Dictionary<string, int> levels = new Dictionary<string, int>();
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static Dictionary<(int, int), (Collider, Collider)> touching = new Dictionary<(int, int), (Collider, Collider)>();
 		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static float fixedTime;
 		static int frame;
+
+		static Engine() => Reset(null);
 
 		public static void Reset(string dataPath)
 		{
@@ -108,7 +110,7 @@ namespace UnityEngine
 			foreach (var b in Live())
 			{
 				if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
-				if (!b.started) { b.started = true; Call(b, "Start"); }
+				if (!b.startCalled) { b.startCalled = true; Call(b, "Start"); }
 				Call(b, message);
 			}
 		}
@@ -157,7 +159,7 @@ namespace UnityEngine
 				var top = r.stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Report(r.owner.GetType().Name + "." + top.GetType().Name, e); r.done = true; return; }
+				catch (Exception e) { Report(r.owner.GetType().Name + "." + RoutineName(top), e); r.done = true; return; }
 				if (!more)
 				{
 					r.stack.Pop();
@@ -173,6 +175,12 @@ namespace UnityEngine
 					default: return; // null, WWW (already done), anything else: next frame
 				}
 			}
+		}
+
+		static string RoutineName(IEnumerator e)
+		{
+			string n = e.GetType().Name; int a = n.IndexOf('<'), z = n.IndexOf('>');
+			return a >= 0 && z > a ? n.Substring(a + 1, z - a - 1) : n;
 		}
 
 		static void RunRoutines()
@@ -210,7 +218,7 @@ namespace UnityEngine
 				rb.transform.position += rb.velocity * dt;
 			}
 			var cols = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Collider>()).ToList();
-			var now = new HashSet<(Collider, Collider)>();
+			var now = new Dictionary<(int, int), (Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
@@ -218,11 +226,11 @@ namespace UnityEngine
 					Vector3 sa = cols[i].size, sb = cols[j].size;
 					if (Math.Abs(pa.x - pb.x) * 2 < Math.Abs(sa.x) + Math.Abs(sb.x) && Math.Abs(pa.y - pb.y) * 2 < Math.Abs(sa.y) + Math.Abs(sb.y)
 						&& Math.Abs(pa.z - pb.z) * 2 < Math.Abs(sa.z) + Math.Abs(sb.z))
-						now.Add((cols[i], cols[j]));
+						now[(cols[i].id, cols[j].id)] = (cols[i], cols[j]);
 				}
-			foreach (var (a, b) in now)
+			foreach (var (k, (a, b)) in now)
 			{
-				if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
+				if (touching.ContainsKey(k)) continue;
 				if (a.isTrigger || b.isTrigger) { Notify(a, "OnTriggerEnter", b); Notify(b, "OnTriggerEnter", a); }
 				else if (Body(a) != null || Body(b) != null)
 				{
@@ -230,9 +238,9 @@ namespace UnityEngine
 					Notify(b, "OnCollisionEnter", new Collision { collider = a });
 				}
 			}
-			foreach (var (a, b) in touching)
+			foreach (var (k, (a, b)) in touching)
 			{
-				if (now.Contains((a, b)) || now.Contains((b, a)) || !(a.isTrigger || b.isTrigger)) continue;
+				if (now.ContainsKey(k) || !(a.isTrigger || b.isTrigger)) continue;
 				if (!a || !b || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
 				Notify(a, "OnTriggerExit", b); Notify(b, "OnTriggerExit", a);
 			}
@@ -269,7 +277,7 @@ namespace UnityEngine
 			foreach (var b in Live())
 			{
 				if (b.destroyed || !b.gameObject.activeInHierarchy || !Has(b, "OnGUI")) continue;
-				if (!b.started) { b.started = true; Call(b, "Start"); }
+				if (!b.startCalled) { b.startCalled = true; Call(b, "Start"); }
 				GUI.ResetState();
 				Call(b, "OnGUI");
 			}
@@ -318,7 +326,7 @@ namespace UnityEngine
 
 		public static void Pause(bool paused)
 		{
-			foreach (var b in objects.SelectMany(g => g.comps.OfType<Behaviour>()).ToList()) Call(b, "OnApplicationPause", paused, true);
+			foreach (var b in Live()) Call(b, "OnApplicationPause", paused, true);
 		}
 
 		public static void SendMessage(string objectName, string method, string arg)

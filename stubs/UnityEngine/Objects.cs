@@ -19,6 +19,8 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
+		internal readonly int id = ++count;
+		static int count;
 		string objName;
 		public virtual string name { get => objName; set => objName = value; }
 
@@ -135,7 +137,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		internal bool started;
+		internal bool startCalled;
 	}
 
 	public class MonoBehaviour : Behaviour
