@@ -274,12 +274,14 @@ namespace UnityEngine
 
 			var drawn = new List<DrawnItem>();
 			GUI.pass = drawn; GUI.clickTaken = false;
-			foreach (var b in Live())
+			// Lower GUI.depth is in front and sees the click first (each behaviour keeps the depth its OnGUI set).
+			foreach (var b in Live().Where(b => Has(b, "OnGUI")).OrderBy(b => b.guiDepth).ToList())
 			{
-				if (b.destroyed || !b.gameObject.activeInHierarchy || !Has(b, "OnGUI")) continue;
+				if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
 				if (!b.startCalled) { b.startCalled = true; Call(b, "Start"); }
-				GUI.ResetState();
+				GUI.ResetState(); GUI.depth = b.guiDepth;
 				Call(b, "OnGUI");
+				b.guiDepth = GUI.depth;
 			}
 			GUI.pass = null; GUI.click = null;
 			Drawn = drawn;

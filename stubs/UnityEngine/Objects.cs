@@ -39,7 +39,8 @@ namespace UnityEngine
 		{
 			if (!o) return;
 			if (o is GameObject g) Engine.DestroyObject(g);
-			else if (o is Component c && !(c is Transform)) { c.destroyed = true; c.gameObject.comps.Remove(c); if (c is Behaviour b) Engine.Call(b, "OnDestroy"); }
+			else if (o is Transform) Debug.Log("Can't destroy Transform component of " + o.name);
+			else if (o is Component c) { if (c is Behaviour b) Engine.Call(b, "OnDestroy"); c.destroyed = true; c.gameObject.comps.Remove(c); }
 			else o.destroyed = true;
 		}
 		public static void DontDestroyOnLoad(Object o)
@@ -138,6 +139,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		internal bool startCalled;
+		internal int guiDepth;
 	}
 
 	public class MonoBehaviour : Behaviour
