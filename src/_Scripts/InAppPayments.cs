@@ -795,6 +795,7 @@ public class InAppPayments : MonoBehaviour
         if ((!GlobalData.isAmazon) && ((int)(System.Math.Floor(Time.realtimeSinceStartup)) > previousTime))
         {
             previousTime = (int)(System.Math.Floor(Time.realtimeSinceStartup));
+            AndroidManager.SurplusTime = System.Math.Max(AndroidManager.SurplusTime - 1, 0);
         }
     }
 
