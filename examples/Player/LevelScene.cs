@@ -21,7 +21,7 @@ public static partial class Scenes
 		SolutionRecorder solution = camera.AddComponent<SolutionRecorder>();
 		solution.solutionNames = new string[] { "Bank", "BifurcClicker" };
 		solution.solutionPositions = new Vector3[] { new Vector3(40, 0, 0), new Vector3(90, 0, 10) };
-		solution.solutionTimes = new float[] { 9.5f, 10.5f };
+		solution.solutionTimes = new float[] { 10, 11 };
 		new GameObject("InAppPayments").AddComponent<InAppPayments>();
 
 		// The train first: its Start puts its wheel points on the rails before they look for them.

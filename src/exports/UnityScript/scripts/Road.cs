@@ -84,12 +84,12 @@ public class Road : UnityEngine.MonoBehaviour
 		{
 			return false;
 		}
-		this.ruedas[wheels] = p;
 		var pieza = this.piezas[p];
 		var ang = pieza[3] * (UnityEngine.Mathf.PI / 2);
 		var c = this.centre(pieza);
 		wheels.setTipoVia((int) pieza[0], new UnityEngine.Vector3(UnityEngine.Mathf.Cos(ang), 0, -UnityEngine.Mathf.Sin(ang)), c.x, c.y, ang, this.frenando);
 		wheels.color_via = this.color;
+		this.ruedas[wheels] = p;
 		return true;
 	}
 	public virtual void leave(CarWheelsMove wheels)
