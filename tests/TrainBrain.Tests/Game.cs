@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does, on a fresh data folder, with the game's static state as the process began.
+public static class Game
+{
+	static Dictionary<FieldInfo, object> initial;
+
+	public static void Start(string scene = "intro_level")
+	{
+		Restore();
+		Engine.Reset(Path.Combine(Path.GetTempPath(), "trainbrain-tests", Guid.NewGuid().ToString("N")));
+		Engine.SceneBuilder = Scenes.Build;
+		GameServer.Start(GlobalData.ServerDateURL, GlobalData.RankURL);
+		GameServer.Clear();
+		Engine.LoadLevel(scene);
+		Engine.Step();
+	}
+
+	static IEnumerable<FieldInfo> Statics()
+	{
+		return typeof(MainMenu).Assembly.GetTypes().Concat(new[] { typeof(AndroidSide) })
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsSubclassOf(typeof(Delegate)));
+	}
+
+	static object Copy(object v)
+	{
+		Array a = v as Array;
+		if (a == null)
+			return v;
+		Array c = (Array)a.Clone();
+		for (int i = 0; i < c.Length; i++)
+			c.SetValue(Copy(c.GetValue(i)), i);
+		return c;
+	}
+
+	static void Restore()
+	{
+		if (initial == null)
+			initial = Statics().ToDictionary(f => f, f => Copy(f.GetValue(null)));
+		foreach (KeyValuePair<FieldInfo, object> f in initial)
+			f.Key.SetValue(null, Copy(f.Value));
+	}
+
+	public static T Static<T>(Type type, string field)
+	{
+		return (T)type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+	}
+
+	public static int MenuState { get { return MainMenu.GetMainMenuState(); } }
+
+	public static IEnumerable<Engine.DrawnItem> Buttons(string texture)
+	{
+		return Engine.Drawn.Where(i => i.Kind == "button" && i.Texture == texture);
+	}
+
+	public static bool Shows(string texture)
+	{
+		return Engine.Drawn.Any(i => i.Texture == texture);
+	}
+
+	public static bool Says(string text)
+	{
+		return Engine.Drawn.Any(i => i.Kind == "label" && i.Text == text);
+	}
+
+	// Clicks the centre of the n-th button drawn with that texture in the last frame.
+	public static void Press(string texture, int n = 0)
+	{
+		Engine.DrawnItem b = Buttons(texture).ElementAtOrDefault(n);
+		Assert.True(b != null, "no button " + texture + " on screen: " + string.Join(", ", Engine.Drawn.Where(i => i.Kind == "button").Select(i => i.Texture)));
+		Engine.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
+	}
+
+	public static bool Logged(string part)
+	{
+		return Engine.Log.Any(l => l.Contains(part));
+	}
+}
