@@ -79,10 +79,11 @@ public class ViasIndex
 		var bestFit = float.MaxValue;
 		foreach (var via in this.getVias(x, z))
 		{
-			if (via != null && via != current && via.is_rail == rail && via.fit(wheels, x, z) < bestFit)
+			var fit = (via != null && via != current && via.is_rail == rail) ? via.fit(wheels, x, z) : float.MaxValue;
+			if (fit < bestFit)
 			{
 				best = via;
-				bestFit = via.fit(wheels, x, z);
+				bestFit = fit;
 			}
 		}
 		if (best != null && best.check(wheels, x, z))
