@@ -257,6 +257,10 @@ namespace UnityEngine
 			foreach (var a in todo)
 				try { a(); } catch (Exception e) { Report("Engine.Post", e); }
 
+			// As in Unity, every behaviour new to the scene has its Start before the frame's first FixedUpdate or Update.
+			foreach (var b in Live())
+				if (!b.startCalled && !b.destroyed && b.gameObject.activeInHierarchy) { b.startCalled = true; Call(b, "Start"); }
+
 			float end = Time.time + FrameTime * Time.timeScale;
 			while (fixedTime + Time.fixedDeltaTime <= end + 1e-6f)
 			{
