@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -12,11 +14,26 @@ using Xunit;
 public static class Game
 {
 	static Dictionary<FieldInfo, object> initial;
+	static string data;
 
-	public static void Start(string scene = "intro_level")
+	// The game server's URLs are settings: this run's server takes a free port on this machine.
+	static Game()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		GlobalData.ServerDateURL = "http://127.0.0.1:" + port + "/date";
+		GlobalData.RankURL = "http://127.0.0.1:" + port + "/rank";
+	}
+
+	// keepData: start again on the last start's data folder (a restart of the app), not a fresh one.
+	public static void Start(string scene = "intro_level", bool keepData = false)
 	{
 		Restore();
-		Engine.Reset(Path.Combine(Path.GetTempPath(), "trainbrain-tests", Guid.NewGuid().ToString("N")));
+		if (!keepData || data == null)
+			data = Path.Combine(Path.GetTempPath(), "trainbrain-tests", Guid.NewGuid().ToString("N"));
+		Engine.Reset(data);
 		Engine.SceneBuilder = Scenes.Build;
 		GameServer.Start(GlobalData.ServerDateURL, GlobalData.RankURL);
 		GameServer.Clear();
