@@ -19,7 +19,7 @@ public static class AndroidSide
     static readonly HashSet<string> commands = new HashSet<string> {
         "showToast", "sendResultInfo", "ShowAD", "ShowAllAd", "ShowBanner", "CloseBanner", "setCurrentWorld", "setCurrentLevel",
         "setCurrentPath", "LoginByJava", "XY", "ZC", "MyGetJavaFunc", "showExchangeCodeAlert", "showSubmitPlayerNameAlert",
-        "shareWX", "showWaitView", "closeWaitView", "PauseGame", "ExitGame", "MoreGames", "callPhone" };
+        "shareWX", "showWaitView", "closeWaitView", "PauseGame", "ExitGame", "MoreGames", "callPhone", "goToAppStore" };
 
     // The commands the game sent, as logged without "[android] ", e.g. "showToast: text", "MyGetJavaFunc: 5".
     public static List<string> Calls
