@@ -33,30 +33,10 @@ public class AndroidTests
 		return Engine.Drawn.Where(i => i.Kind == "label").OrderBy(i => Math.Abs(i.Rect.x - x) + Math.Abs(i.Rect.y - y)).First().Text;
 	}
 
-	static void ToMenu()
-	{
-		Game.Press("Buttons/play_entergame");
-		Engine.Run(0.5f);
-		if (Game.Shows("Buttons/logingift_getbtn"))
-			Game.Press("Buttons/logingift_getbtn");
-		Engine.Run(0.5f);
-		Assert.Equal(2, Game.MenuState);
-	}
-
-	static void ToLevels()
-	{
-		ToMenu();
-		Game.Press("Buttons/playbg");
-		Engine.Run(1.5f);
-		Game.Press("Worlds/world_industrial");
-		Engine.Run(1.5f);
-		Assert.Equal(4, Game.MenuState);
-	}
-
 	// World 0's level 1, on its ready screen, its hint (a start spends a life) closed.
 	static void ToLevelOne()
 	{
-		ToLevels();
+		Game.ToLevels();
 		Game.Press("Buttons/levelbg");
 		Engine.Run(2.5f);
 		Assert.Equal("industrial_intro", Application.loadedLevelName);
@@ -80,7 +60,7 @@ public class AndroidTests
 	public void M6_Shop_AnUnpaidBuyFailsAPaidOneAwardsItsCoinsAndItsPanelCloses()
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		int coins = Coins;
 		Game.Press("Buttons/shop");
 		Assert.Equal(5, Game.Buttons("Buttons/shop_buy").Count());
@@ -134,7 +114,7 @@ public class AndroidTests
 	public void M8_Ranking_ANameFromTheAndroidSideIsPostedAndListedWithItsStars()
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		PlayerPrefs.SetInt("LevelComplete_0_1", 4);   // 3 stars in world 0, 1 in world 1
 		PlayerPrefs.SetInt("LevelComplete_1_1", 2);
 		AndroidSide.TypeName("Ana");
@@ -165,7 +145,7 @@ public class AndroidTests
 	public void M9_ExchangeCode_ATypedCodeIsRefusedAResultGivesItsCoinsAndLives()
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		int coins = Coins;
 		AndroidSide.TypeExchangeCode("1234");
 		Engine.Step();
@@ -194,7 +174,7 @@ public class AndroidTests
 	public void PayPoints_EachProductAsksItsOwnAndAPaidAnswerGivesIt(string open, int buy, int smsProvider, int point, int coins, int lives)
 	{
 		Game.Start();
-		ToLevels();
+		Game.ToLevels();
 		AndroidSide.SmsProvider = smsProvider;
 		AndroidSide.SetPaid(true);
 		int before = Coins;
@@ -221,7 +201,7 @@ public class AndroidTests
 	public void Lives_TheTimeAwayEarnsOneAPeriodUpToTheCap(bool resume, int periods, int lives)
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		PlayerPrefs.SetInt("intents_left", 25);
 		DateTime last = DateTime.Now.AddSeconds(-periods * MainMenu.RecoveryOneIntentLeftTime - 100);
 		PlayerPrefs.SetString("intentsLeftLastTime", last.ToString("yyyy-MM-dd H:mm:ss", CultureInfo.InvariantCulture));

@@ -97,6 +97,28 @@ public static class Game
 		Engine.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
 	}
 
+	// From the info screen to the main menu: the login button, then the daily gift when it shows.
+	public static void ToMenu()
+	{
+		Press("Buttons/play_entergame");
+		Engine.Run(0.5f);
+		if (Shows("Buttons/logingift_getbtn"))
+			Press("Buttons/logingift_getbtn");
+		Engine.Run(0.5f);
+		Assert.Equal(2, MenuState);
+	}
+
+	// On to world 0's level selection.
+	public static void ToLevels()
+	{
+		ToMenu();
+		Press("Buttons/playbg");
+		Engine.Run(1.5f);
+		Press("Worlds/world_industrial");
+		Engine.Run(1.5f);
+		Assert.Equal(4, MenuState);
+	}
+
 	public static bool Logged(string part)
 	{
 		return Engine.Log.Any(l => l.Contains(part));

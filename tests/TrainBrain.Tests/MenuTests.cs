@@ -23,24 +23,6 @@ public class MenuTests
 		Engine.Run(0.5f);
 	}
 
-	static void ToMenu()
-	{
-		Login();
-		Game.Press("Buttons/logingift_getbtn");
-		Engine.Run(0.5f);
-		Assert.Equal(2, Game.MenuState);
-	}
-
-	static void ToLevels()
-	{
-		ToMenu();
-		Game.Press("Buttons/playbg");
-		Engine.Run(1.5f);
-		Game.Press("Worlds/world_industrial");
-		Engine.Run(1.5f);
-		Assert.Equal(4, Game.MenuState);
-	}
-
 	// The button of level n (1..24) of the level selection.
 	static Engine.DrawnItem Level(int n)
 	{
@@ -88,7 +70,7 @@ public class MenuTests
 	public void M3_MainMenu_SoundHelpAboutTermsPrivacyAndExit()
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		Game.Press("Buttons/unmute");
 		Assert.Equal(0, AudioListener.volume);
 
@@ -122,7 +104,7 @@ public class MenuTests
 	public void M4_WorldSelection_OpensWorldZeroAsksToDownloadWorldOneAndGoesBack()
 	{
 		Game.Start();
-		ToMenu();
+		Game.ToMenu();
 		Game.Press("Buttons/playbg");
 		Engine.Run(1.5f);
 		Assert.Equal(3, Game.MenuState);
@@ -159,7 +141,7 @@ public class MenuTests
 	{
 		Game.Start();
 		Finish(0, 1, 3);
-		ToLevels();
+		Game.ToLevels();
 		Rect one = Level(1).Rect;
 		Assert.Equal(3, Game.Buttons("Buttons/star").Count(s => one.Contains(new Vector2(s.Rect.x + s.Rect.width / 2, s.Rect.y + s.Rect.height / 2))));
 		Assert.True(Game.Says(L("YOU_HAVE_STARS", "stars", "3")));
@@ -186,7 +168,7 @@ public class MenuTests
 	{
 		Game.Start();
 		Finish(0, 1, 1);
-		ToLevels();
+		Game.ToLevels();
 		Assert.Equal("Buttons/levelbg", Level(2).Texture);
 		Assert.Equal("Buttons/levelblockbg", Level(3).Texture);
 		PressLevel(2);
@@ -206,7 +188,7 @@ public class MenuTests
 			Finish(0, l, l <= stars - 12 ? 2 : 1);
 			Finish(1, l, 3);
 		}
-		ToLevels();
+		Game.ToLevels();
 		Assert.True(Game.Says(L("YOU_HAVE_STARS", "stars", "" + stars)));
 		PressLevel(13);
 		Assert.Equal(scene == "intro_level", Game.Says(L("NOT_ENOUGH_STARS")));
