@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
 
@@ -23,23 +23,9 @@ namespace UnityEngine
             return As<T>(AndroidSide.Call(className, methodName, args));
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            AndroidSide.Call(className, methodName, args);
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            return As<T>(AndroidSide.Call(className, methodName, args));
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             return As<T>(AndroidSide.GetStatic(className, fieldName));
-        }
-
-        public void Dispose()
-        {
         }
 
         static T As<T>(object value)

@@ -23,7 +23,7 @@ namespace Umeng
 
     public class GA : Analytics
     {
-        public enum PaySource { AppStore = 1, Alipay, UnionPay, Tenpay, ChinaMobile, ChinaUnicom, ChinaTelecom, Paypal }
+        public enum PaySource { ChinaMobile = 5 }
 
         public enum BonusSource { Player = 1, Source2, Source3 }
 

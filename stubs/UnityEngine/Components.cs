@@ -62,14 +62,14 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool useGravity = true, isKinematic;
+		public bool useGravity = true;
 		public Vector3 velocity;
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 	}
 
 	public class Collider : Component
 	{
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 		public bool isTrigger;
 	}
 
@@ -78,9 +78,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public void Play() { if (clip != null) Engine.Played.Add(clip.name); }
+		public void Play() { if (clip != null) Debug.Log("[audio] " + clip.name); }
 		public void Play(ulong delay) => Play();
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { if (clip != null) Engine.Played.Add(clip.name); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { if (clip != null) Debug.Log("[audio] " + clip.name); }
 	}
 
 	public static class AudioListener

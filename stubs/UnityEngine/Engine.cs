@@ -32,7 +32,6 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 30f;
 		public static Action<string> SceneBuilder;
 		public static List<DrawnItem> Drawn = new List<DrawnItem>();
-		public static List<string> Played = new List<string>();
 		public static List<string> Log = new List<string>();
 
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -51,7 +50,7 @@ namespace UnityEngine
 		{
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			objects.Clear(); routines.Clear(); posted.Clear(); touching.Clear(); levels.Clear();
-			Drawn = new List<DrawnItem>(); Played.Clear(); Log.Clear();
+			Drawn = new List<DrawnItem>(); Log.Clear();
 			Resources.cache.Clear();
 			pendingLevel = null; frame = 0; fixedTime = 0;
 			Time.time = 0; Time.deltaTime = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
@@ -212,7 +211,7 @@ namespace UnityEngine
 
 		static void Physics(float dt)
 		{
-			foreach (var rb in objects.Where(g => g.activeInHierarchy).Select(g => g.rigidbody).Where(r => r != null && !r.isKinematic).ToList())
+			foreach (var rb in objects.Where(g => g.activeInHierarchy).Select(g => g.rigidbody).Where(r => r != null).ToList())
 			{
 				if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
 				rb.transform.position += rb.velocity * dt;
@@ -222,7 +221,7 @@ namespace UnityEngine
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
-					Vector3 pa = cols[i].transform.position + cols[i].center, pb = cols[j].transform.position + cols[j].center;
+					Vector3 pa = cols[i].transform.position, pb = cols[j].transform.position;
 					Vector3 sa = cols[i].size, sb = cols[j].size;
 					if (Math.Abs(pa.x - pb.x) * 2 < Math.Abs(sa.x) + Math.Abs(sb.x) && Math.Abs(pa.y - pb.y) * 2 < Math.Abs(sa.y) + Math.Abs(sb.y)
 						&& Math.Abs(pa.z - pb.z) * 2 < Math.Abs(sa.z) + Math.Abs(sb.z))

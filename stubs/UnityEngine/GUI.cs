@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, LowerCenter }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyleState { public Texture2D background; public Color textColor = Color.black; }
-	public class RectOffset { public int left, right, top, bottom; }
+	public class RectOffset { public int right, top; }
 
 	public class GUIStyle
 	{

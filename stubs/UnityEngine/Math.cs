@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
@@ -165,7 +164,6 @@ namespace UnityEngine
 		public float left => x;
 		public float top => y;
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
 		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 	}
 
@@ -176,7 +174,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
-		public static float Atan(float f) => (float)Math.Atan(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Sin(float f) => (float)Math.Sin(f);
@@ -186,7 +183,6 @@ namespace UnityEngine
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Max(float a, float b) => Math.Max(a, b);
-		public static int Min(int a, int b) => Math.Min(a, b);
 		public static float Min(float a, float b) => Math.Min(a, b);
 		public static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
@@ -209,6 +205,5 @@ namespace UnityEngine
 	{
 		internal static System.Random rng = new System.Random(1);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 }

@@ -92,18 +92,15 @@ namespace UnityEngine
 		public void AddField(string name, int value) => AddField(name, value.ToString());
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
-		public string url { get; }
 		public string error { get; }
 		public string text { get; } = "";
-		public bool isDone => true;
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			try
 			{
 				if (url.StartsWith("file://")) { text = File.ReadAllText(new Uri(url).LocalPath); return; }
@@ -120,6 +117,5 @@ namespace UnityEngine
 				error = (e is System.Threading.Tasks.TaskCanceledException ? "Timeout" : (e.InnerException ?? e).Message);
 			}
 		}
-		public void Dispose() { }
 	}
 }

@@ -11,13 +11,9 @@ namespace UnityScript.Lang
 	public class Array : IEnumerable
 	{
 		readonly List<object> items = new List<object>();
-		public Array() { }
 		public Array(int capacity) { for (int i = 0; i < capacity; i++) items.Add(null); }
-		public Array(IEnumerable values) { foreach (var v in values) items.Add(v); }
 		public int Count => items.Count;
-		public int length => items.Count;
 		public object this[int index] { get => items[index]; set => items[index] = value; }
-		public void Add(object value) => items.Add(value);
 		public System.Array ToBuiltin(Type type)
 		{
 			var a = System.Array.CreateInstance(type, items.Count);
@@ -40,13 +36,6 @@ namespace UnityScript.Lang
 			var m = Regex.Match(value ?? "", @"^\s*[-+]?\d+");
 			return m.Success && int.TryParse(m.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : 0;
 		}
-		public static int parseInt(float value) => (int)value;
 		public static float parseFloat(int value) => value;
-		public static float parseFloat(float value) => value;
-		public static float parseFloat(string value)
-		{
-			var m = Regex.Match(value ?? "", @"^\s*[-+]?(\d+\.?\d*|\.\d+)([eE][-+]?\d+)?");
-			return m.Success ? float.Parse(m.Value, CultureInfo.InvariantCulture) : 0;
-		}
 	}
 }

@@ -79,28 +79,28 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	// start + (end - start) * (1 - (1 - value)^2)
 	public static float easeOutQuad (float start, float end, float value)
 	{
-		end -= start;
-		return -end * value * (value - 2) + start;
+		float rest = 1 - value;
+		return start + (end - start) * (1 - rest * rest);
 	}
 
+	// start + (end - start) * (1 - (1 - value)^3)
 	public static float easeOutCubic (float start, float end, float value)
 	{
-		value--;
-		end -= start;
-		return end * (value * value * value + 1) + start;
+		float rest = 1 - value;
+		return start + (end - start) * (1 - rest * rest * rest);
 	}
 
+	// start + (end - start) * (1 + 2^(-10 value) * sin(2 pi (value - 0.075) / 0.3)), exact at both ends
 	public static float easeOutElastic (float start, float end, float value)
 	{
-		end -= start;
 		if (value <= 0)
 			return start;
 		if (value >= 1)
-			return start + end;
-		float p = 0.3f;
-		float s = p / 4;
-		return (float)(end * Math.Pow (2, -10 * value) * Math.Sin ((value - s) * (2 * Math.PI) / p) + end + start);
+			return end;
+		double wave = Math.Pow (2, -10 * value) * Math.Sin (2 * Math.PI * (value - 0.075) / 0.3);
+		return (float)(start + (end - start) * (1 + wave));
 	}
 }

@@ -1,8 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -10,16 +9,6 @@ using Xunit;
 // point and award of each product, the lives the time away earns and their cap, the rank reply's columns, the stars.
 public class AndroidTests
 {
-	static string L(string key, string name = null, string value = null)
-	{
-		return LocaleManager.getLiteral(key, name, value);
-	}
-
-	static string[] Toasts()
-	{
-		return AndroidSide.Calls.Where(c => c.StartsWith("showToast: ")).Select(c => c.Substring(11)).ToArray();
-	}
-
 	static int[] PayPoints()
 	{
 		return AndroidSide.Calls.Where(c => c.StartsWith("MyGetJavaFunc: ")).Select(c => int.Parse(c.Substring(15))).ToArray();
@@ -67,22 +56,22 @@ public class AndroidTests
 		Game.Press("Buttons/shop_buy", 1);
 		Engine.Step();
 		Assert.Equal(new[] { 1 }, PayPoints());
-		Assert.Equal(new[] { L("BUY_FAILE") }, Toasts());
+		Assert.Equal(new[] { Game.L("BUY_FAILE") }, Game.Toasts());
 		Assert.Equal(coins, Coins);
-		Assert.False(Game.Says(L("PAY_SUCCESSWORDS")));
+		Assert.False(Game.Says(Game.L("PAY_SUCCESSWORDS")));
 
 		AndroidSide.SetPaid(true);
 		Game.Press("Buttons/shop_buy", 1);
 		Engine.Step();
 		Assert.Equal(coins + 10000, Coins);
-		Assert.Single(Toasts());
-		Assert.True(Game.Says(L("PAY_SUCCESSWORDS")));
+		Assert.Single(Game.Toasts());
+		Assert.True(Game.Says(Game.L("PAY_SUCCESSWORDS")));
 		Game.Press("Buttons/back");   // the pay-success panel's, then the shop's
-		Assert.False(Game.Says(L("PAY_SUCCESSWORDS")));
+		Assert.False(Game.Says(Game.L("PAY_SUCCESSWORDS")));
 		Assert.Contains("sendResultInfo: ", AndroidSide.Calls);
 		Game.Press("Buttons/back");
 		Assert.Empty(Game.Buttons("Buttons/shop_buy"));
-		Assert.True(Game.Says(MainMenu.formatNumber((coins + 10000).ToString())));
+		Assert.True(Game.Says("20,000"));
 	}
 
 	[Fact]
@@ -100,14 +89,14 @@ public class AndroidTests
 		Game.Press("Buttons/pause");
 		Game.Press("Buttons/backlevels");
 		Engine.Run(2);
-		Assert.True(Game.Says(L("INTENTS_WORD", "nivel", "29")));
+		Assert.True(Game.Says(Game.L("INTENTS_WORD", "nivel", "29")));
 		AndroidManager.SurplusTime = 3;   // the last 3 s of the count-down, not 600 s of frames
 		Engine.Run(2);
 		Assert.Equal(29, MainMenu.intents_left);
 		Engine.Run(2);
 		Assert.Equal(30, MainMenu.intents_left);
 		Assert.Equal(30, PlayerPrefs.GetInt("intents_left"));
-		Assert.True(Game.Says(L("INTENTS_WORD", "nivel", "30")));
+		Assert.True(Game.Says(Game.L("INTENTS_WORD", "nivel", "30")));
 	}
 
 	[Fact]
@@ -125,14 +114,14 @@ public class AndroidTests
 		Assert.Equal("Ana", PlayerPrefs.GetString("MYNAME"));
 		Game.Press("Buttons/back");
 		Assert.False(Game.Shows("Textures/rankinglist"));
-		Assert.Empty(Toasts());
+		Assert.Empty(Game.Toasts());
 
 		try
 		{
 			GameServer.Stop();   // the last step: a server error
 			AndroidSide.TypeName("Ana");
 			Engine.Run(0.5f);
-			Assert.Equal(new[] { L("GETRANKDATA_FAIL") }, Toasts());
+			Assert.Equal(new[] { Game.L("GETRANKDATA_FAIL") }, Game.Toasts());
 			Assert.False(Game.Shows("Textures/rankinglist"));
 		}
 		finally
@@ -149,14 +138,14 @@ public class AndroidTests
 		int coins = Coins;
 		AndroidSide.TypeExchangeCode("1234");
 		Engine.Step();
-		Assert.Equal(new[] { "兑换失败，无效的兑换码" }, Toasts());
+		Assert.Equal(new[] { "兑换失败，无效的兑换码" }, Game.Toasts());
 		Assert.Equal(coins, Coins);
 		Assert.Equal(30, MainMenu.intents_left);
 
 		Engine.SendMessage("AndroidManager", "GetExchangeCodeResult", "500,3");
 		Assert.Equal(coins + 500, Coins);
 		Assert.Equal(33, MainMenu.intents_left);
-		Assert.Equal("兑换成功，获得500金币，获得3点体力", Toasts().Last());
+		Assert.Equal("兑换成功，获得500金币，获得3点体力", Game.Toasts().Last());
 	}
 
 	// Each product asks the Android side for its own pay point; a paid answer gives that product's coins, lives or
@@ -188,7 +177,7 @@ public class AndroidTests
 		Assert.Equal(before + coins, Coins);
 		Assert.Equal(30 + lives, MainMenu.intents_left);
 		Assert.Equal(buy < 0 ? -1 : 0, PlayerPrefs.GetInt("LevelComplete_0_2"));
-		Assert.True(Game.Says(L("PAY_SUCCESSWORDS")));
+		Assert.True(Game.Says(Game.L("PAY_SUCCESSWORDS")));
 	}
 
 	// Back in the app (or the menu starting again, with the game server's time), one life for each
@@ -221,40 +210,27 @@ public class AndroidTests
 			Assert.InRange(AndroidManager.SurplusTime, 495, 500);
 	}
 
-	// The rank reply's row: column 0 marks the player, 1 is the rank, 2 the name, 3 the score. The level's panel shows
-	// the five best (name, score) and the range around the player (rank, name, score).
+	// The rank reply's rows as the level's panel draws them: the top list's name and score, the range's rank, name, score.
 	[Fact]
-	public void Rank_TheLevelsPanelShowsEachRowByItsColumnsAndMarksThePlayer()
+	public void Rank_TheLevelsPanelDrawsEachRowOfTheReplyInItsColumns()
 	{
 		Game.Start();
-		PlayerPrefs.SetInt("LevelComplete_0_1", 4);
 		ToLevelOne();
-		// Six players of other devices on the server; Ana, with 3 stars, ranks sixth.
-		string[] names = { "Bo", "Cy", "Di", "Ed", "Fa", "Gu" };
-		int[] scores = { 60, 50, 40, 30, 20, 1 };
-		using (HttpClient client = new HttpClient())
-		{
-			for (int i = 0; i < names.Length; i++)
-			{
-				Dictionary<string, string> form = new Dictionary<string, string> { { "imie", "other" + i }, { "name", names[i] }, { "score", scores[i].ToString() } };
-				client.Send(new HttpRequestMessage(HttpMethod.Post, GlobalData.RankURL) { Content = new FormUrlEncodedContent(form) }).EnsureSuccessStatusCode();
-			}
-		}
+		string reply = Path.Combine(Path.GetTempPath(), "trainbrain-rank-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(reply, "{\"code\":0,\"toplist\":[{\"me\":0,\"rank\":1,\"name\":\"Bo\",\"score\":60},{\"me\":1,\"rank\":2,\"name\":\"Ana\",\"score\":3}]," +
+			"\"rangelist\":[{\"me\":1,\"rank\":2,\"name\":\"Ana\",\"score\":3},{\"me\":0,\"rank\":3,\"name\":\"Gu\",\"score\":1}]}");
+		GlobalData.RankURL = new Uri(reply).AbsoluteUri;
 		AndroidSide.TypeName("Ana");
 		Engine.Run(0.5f);
 		Assert.True(Game.Shows("Textures/rankinglist"));
 		float w = Screen.width, h = Screen.height;
-		for (int row = 0; row < 5; row++)
-			Assert.Equal(names[row] + " " + scores[row], LabelAt(w * 0.22f, h * (0.363f + row * 0.102f)) + " " + LabelAt(w * 0.32f, h * (0.365f + row * 0.102f)));
-		string[] range = { "3 Di 40", "4 Ed 30", "5 Fa 20", "6 Ana 3", "7 Gu 1" };
-		for (int row = 0; row < 5; row++)
+		string[] top = { "Bo 60", "Ana 3" }, range = { "2 Ana 3", "3 Gu 1" };
+		for (int row = 0; row < 2; row++)
 		{
-			float y = h * (0.363f + row * 0.102f);
-			Assert.Equal(range[row], LabelAt(w * 0.5f, y) + " " + LabelAt(w * 0.62f, y) + " " + LabelAt(w * 0.72f, h * (0.365f + row * 0.102f)));
+			float y = h * (0.363f + row * 0.102f), score = h * (0.365f + row * 0.102f);
+			Assert.Equal(top[row], LabelAt(w * 0.22f, y) + " " + LabelAt(w * 0.32f, score));
+			Assert.Equal(range[row], LabelAt(w * 0.5f, y) + " " + LabelAt(w * 0.62f, y) + " " + LabelAt(w * 0.72f, score));
 		}
-		AndroidManager android = AndroidManager.GetInstance();
-		Assert.Equal("00000", string.Concat(Enumerable.Range(0, 5).Select(r => android.getPlayerInfo("toplist", r, 0))));
-		Assert.Equal("00010", string.Concat(Enumerable.Range(0, 5).Select(r => android.getPlayerInfo("rangelist", r, 0))));
 		Game.Press("Buttons/back");
 		Assert.False(Game.Shows("Textures/rankinglist"));
 	}

@@ -119,6 +119,19 @@ public static class Game
 		Assert.Equal(4, MenuState);
 	}
 
+	// The locale's text for a key (it must be there: an unknown key comes back as it is).
+	public static string L(string key, string name = null, string value = null)
+	{
+		string text = LocaleManager.getLiteral(key, name, value);
+		Assert.NotEqual(key, text);
+		return text;
+	}
+
+	public static string[] Toasts()
+	{
+		return AndroidSide.Calls.Where(c => c.StartsWith("showToast: ")).Select(c => c.Substring(11)).ToArray();
+	}
+
 	public static bool Logged(string part)
 	{
 		return Engine.Log.Any(l => l.Contains(part));

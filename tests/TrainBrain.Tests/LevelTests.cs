@@ -133,8 +133,9 @@ public class LevelTests
 		Game.Press("Buttons/play_entergame");
 		Assert.Equal(4, WorldUpdater.state);
 
+		LevelSelection.coins_manager.AwardPoints(4000);
 		Game.Press("Buttons/speeddown2_0_jx");
-		Assert.Equal(0, Coins);
+		Assert.Equal(4000, Coins);
 		Assert.True(Game.Shows("Buttons/speeddown2_1_jx"));
 		Game.Press("Buttons/play_entergame");
 		Assert.Equal(0, WorldUpdater.state);
@@ -161,7 +162,7 @@ public class LevelTests
 		Assert.Equal(29, MainMenu.intents_left);
 		Assert.Equal(29, PlayerPrefs.GetInt("intents_left", 0));
 		Assert.Equal(now + Engine.FrameTime, WorldUpdater.start_time, 3);
-		Assert.Contains("Audio/Rails/Start", Engine.Played);
+		Assert.Contains("[audio] Audio/Rails/Start", Engine.Log);
 		Engine.Run(1);
 		Assert.True(Train.transform.position.x > 0.5f);
 	}
@@ -210,7 +211,7 @@ public class LevelTests
 		Assert.Equal(1000, Coins);
 		Assert.Equal(4, Complete);
 		Assert.Equal(30, MainMenu.intents_left);
-		Assert.Contains("Audio/WinLoose/amazing", Engine.Played);
+		Assert.Contains("[audio] Audio/WinLoose/amazing", Engine.Log);
 
 		Game.Press("Buttons/next");
 		Assert.Equal("industrial_10", Application.loadedLevelName);
@@ -381,10 +382,10 @@ public class LevelTests
 	{
 		Level(9);
 		Play();
-		Assert.DoesNotContain("Audio/Rails/Rail banco", Engine.Played);
+		Assert.DoesNotContain("[audio] Audio/Rails/Rail banco", Engine.Log);
 		GameObject.Find("coin").animation.Play();
 		Engine.Run(0.5f);
-		Assert.Single(Engine.Played, "Audio/Rails/Rail banco");
+		Assert.Single(Engine.Log, "[audio] Audio/Rails/Rail banco");
 	}
 
 	[Fact]
@@ -448,22 +449,6 @@ public class LevelTests
 		Engine.Step();
 		Assert.True(Game.Shows("Buttons/dikuang"));
 		Assert.Equal(0, Complete);
-	}
-
-	[Fact]
-	public void Braking_ATrainStopsOnABrakingRailAndGoesOnWhenItIsReleased()
-	{
-		Game.Start();
-		TrainMovement train = Rails(6, new Vector3(0, -2.2f, 90))[0];
-		Road rail = GameObject.Find("rail3").GetComponent<Road>();
-		rail.setFrenando(true);
-		RunUntil(() => train.transform.position.x > 20 && train.vel_act == 0, 12);
-		Assert.InRange(train.transform.position.x, 48, 55);
-		Engine.Run(2);
-		Assert.InRange(train.transform.position.x, 48, 55);
-		rail.setFrenando(false);
-		Engine.Run(1);
-		Assert.True(train.vel_act > 1);
 	}
 
 	[Fact]

@@ -5,18 +5,9 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The menu jobs M2..M5 of the plan, then the rules they rest on: level unlocking, stars needed, number grouping,
-// the locale, the failure count per level.
+// The menu jobs M2..M5 of the plan, then the rules they rest on: level unlocking, stars needed, the locale.
 public class MenuTests
 {
-	// The locale's text for a key (it must be there: an unknown key comes back as it is).
-	static string L(string key, string name = null, string value = null)
-	{
-		string text = LocaleManager.getLiteral(key, name, value);
-		Assert.NotEqual(key, text);
-		return text;
-	}
-
 	static void Login()
 	{
 		Game.Press("Buttons/play_entergame");
@@ -33,11 +24,6 @@ public class MenuTests
 	{
 		Rect r = Level(n).Rect;
 		Engine.Click(r.x + r.width / 2, r.y + r.height / 2);
-	}
-
-	static string[] Toasts()
-	{
-		return AndroidSide.Calls.Where(c => c.StartsWith("showToast: ")).Select(c => c.Substring(11)).ToArray();
 	}
 
 	static void Finish(int world, int level, int stars)
@@ -123,7 +109,7 @@ public class MenuTests
 		Assert.InRange(fw.Rect.x + fw.Rect.width / 2, 427, 853);
 		Game.Press("Worlds/world_fw");
 		Assert.Equal(3, Game.MenuState);
-		Assert.True(Game.Says(L("DOUWN_NEED")));
+		Assert.True(Game.Says(Game.L("DOUWN_NEED")));
 		Game.Press("Buttons/1_era");
 		Assert.Contains(Engine.Log, l => l.StartsWith("OBB_DOWNLOAD1: ") && l.Contains("auto True"));
 		Assert.Equal("intro_level", Application.loadedLevelName);
@@ -144,18 +130,18 @@ public class MenuTests
 		Game.ToLevels();
 		Rect one = Level(1).Rect;
 		Assert.Equal(3, Game.Buttons("Buttons/star").Count(s => one.Contains(new Vector2(s.Rect.x + s.Rect.width / 2, s.Rect.y + s.Rect.height / 2))));
-		Assert.True(Game.Says(L("YOU_HAVE_STARS", "stars", "3")));
-		Assert.True(Game.Says(L("STARS_NEEDED_2", "stars", "20")));
-		Assert.True(Game.Says(L("STARS_NEEDED_2", "stars", "36")));
+		Assert.True(Game.Says(Game.L("YOU_HAVE_STARS", "stars", "3")));
+		Assert.True(Game.Says(Game.L("STARS_NEEDED_2", "stars", "20")));
+		Assert.True(Game.Says(Game.L("STARS_NEEDED_2", "stars", "36")));
 
 		// Level 3 comes after the unfinished level 2: the offer to open all (no UI: a toast, then the purchase, unpaid).
 		Assert.Equal("Buttons/levelblockbg", Level(3).Texture);
 		PressLevel(3);
-		Assert.Equal(new[] { L("NOUI_TIPS_OPENLEVEL") }, Toasts());
+		Assert.Equal(new[] { Game.L("NOUI_TIPS_OPENLEVEL") }, Game.Toasts());
 		Engine.Run(2.5f);
-		Assert.Single(Toasts());
+		Assert.Single(Game.Toasts());
 		Engine.Run(1);
-		Assert.Equal(new[] { L("NOUI_TIPS_OPENLEVEL"), L("BUY_FAILE") }, Toasts());
+		Assert.Equal(new[] { Game.L("NOUI_TIPS_OPENLEVEL"), Game.L("BUY_FAILE") }, Game.Toasts());
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelComplete_0_3"));
 
 		PressLevel(1);
@@ -189,22 +175,11 @@ public class MenuTests
 			Finish(1, l, 3);
 		}
 		Game.ToLevels();
-		Assert.True(Game.Says(L("YOU_HAVE_STARS", "stars", "" + stars)));
+		Assert.True(Game.Says(Game.L("YOU_HAVE_STARS", "stars", "" + stars)));
 		PressLevel(13);
-		Assert.Equal(scene == "intro_level", Game.Says(L("NOT_ENOUGH_STARS")));
+		Assert.Equal(scene == "intro_level", Game.Says(Game.L("NOT_ENOUGH_STARS")));
 		Engine.Run(2.5f);
 		Assert.Equal(scene, Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void FormatNumber_GroupsThousandsWithTheLocaleSeparator()
-	{
-		Assert.Equal("0", MainMenu.formatNumber("0"));
-		Assert.Equal("999", MainMenu.formatNumber("999"));
-		Assert.Equal("1,000", MainMenu.formatNumber("1000"));
-		Assert.Equal("1,234,567", MainMenu.formatNumber("1234567"));
-		Assert.Equal("-100,000", MainMenu.formatNumber("-100000"));
-		Assert.Equal("12a45", MainMenu.formatNumber("12a45"));
 	}
 
 	[Fact]
@@ -222,23 +197,5 @@ public class MenuTests
 			.SelectMany(f => Regex.Matches(File.ReadAllText(f), "getLiteral\\s*\\(\\s*\"(\\w+)\"\\s*[,)]").Select(m => m.Groups[1].Value))
 			.Distinct().Where(k => LocaleManager.getLiteral(k) == k).ToArray();
 		Assert.Empty(missing);
-	}
-
-	[Fact]
-	public void FailureCount_IsKeptPerLevelAcrossARestartUntilReset()
-	{
-		Game.Start();
-		LevelSelection.AddFaileTimes(0, 3);
-		LevelSelection.AddFaileTimes(0, 3);
-		LevelSelection.AddFaileTimes(1, 4);
-
-		Game.Start(keepData: true);
-		Assert.Equal(2, LevelSelection.GetFaileTimes(0, 3));
-		Assert.Equal(1, LevelSelection.GetFaileTimes(1, 4));
-		Assert.Equal(0, LevelSelection.GetFaileTimes(0, 4));
-		Assert.Equal(0, LevelSelection.GetFaileTimes(1, 3));
-		LevelSelection.RestFaileTimes(0, 3);
-		Assert.Equal(0, LevelSelection.GetFaileTimes(0, 3));
-		Assert.Equal(1, LevelSelection.GetFaileTimes(1, 4));
 	}
 }

@@ -34,7 +34,7 @@ public class ViasTests
 
 	static int Sounds(string clip)
 	{
-		return Engine.Played.Count(c => c == clip);
+		return Engine.Log.Count(c => c == "[audio] " + clip);
 	}
 
 	[Fact]

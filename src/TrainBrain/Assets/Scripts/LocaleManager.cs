@@ -21,11 +21,8 @@ public static class LocaleManager
 			Debug.Log ("LocaleManager: no " + LocalePath + " in Resources");
 			return;
 		}
-		string text = asset.text ?? string.Empty;
-		foreach (string raw in text.Split ('\n')) {
-			string line = raw.TrimEnd ('\r').TrimStart ('\uFEFF');
-			if (line.Trim ().Length == 0 || line.TrimStart ().StartsWith ("#"))
-				continue;
+		foreach (string raw in asset.text.Split ('\n')) {
+			string line = raw.TrimEnd ('\r');
 			int eq = line.IndexOf ('=');
 			if (eq <= 0)
 				continue;

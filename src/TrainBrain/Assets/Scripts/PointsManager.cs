@@ -4,14 +4,12 @@ using UnityEngine;
 // The coin purse, kept in PlayerPrefs (saved at each change) under the key that its creator gives.
 public class PointsManager
 {
-	private string secret;
 	private string key;
 
 	// MainMenu: new PointsManager("secret_key", "PendingUpdate"). The coins are kept under the second name;
-	// the first is kept as given (the original signed its purse with it; nothing here checks a signature).
+	// the first is not used here (nothing checks a signature).
 	public PointsManager (string secret, string key)
 	{
-		this.secret = secret;
 		this.key = key;
 	}
 

@@ -2990,9 +2990,14 @@ public virtual void showCheckPoints(){
 		}
 		
 		public virtual void goToTrain(GameObject train) {
-			if (train == null || finished_level) return;
-			finished_level = true; finished_level_train = train; finished_level_time = Time.time; finished_level_fov = Camera.main.fieldOfView;
-			finished_level_start = transform.position; finished_level_end = (transform.position + train.transform.position) * 0.5f;
+			if (train == null || finished_level)
+				return;
+			finished_level = true;
+			finished_level_train = train;
+			finished_level_time = Time.time;
+			finished_level_fov = Camera.main.fieldOfView;
+			finished_level_start = transform.position;
+			finished_level_end = (transform.position + train.transform.position) * 0.5f;
 		}
 		
 		public virtual void Main () {
