@@ -7,7 +7,7 @@ public class AndroidManager : MonoBehaviour
 {
     public static int SurplusTime = 0;
     public static Umeng.GA.PaySource UmengPaySource = Umeng.GA.PaySource.ChinaMobile;
-    public static bool GameUIState_showUI = false;
+    public static bool GameUIState_showUI = true;
     public string ExchangeCodeResult = "-3";
     public string Resulte = "STATE_PENDING";
     public string TempMyPlayerName = string.Empty;

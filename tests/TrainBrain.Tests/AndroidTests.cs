@@ -159,7 +159,7 @@ public class AndroidTests
 	[InlineData("Buttons/buytrain", 0, 0, 7, 0, 10)]
 	[InlineData("Buttons/buytrain", 1, 0, 8, 10000, 30)]
 	[InlineData("Buttons/buytrain", 1, 1, 8, 10000, 30)]
-	[InlineData("Buttons/levelblockbg", -1, 0, 6, 0, 0)]
+	[InlineData("Buttons/levelblockbg", 0, 0, 6, 0, 0)]
 	public void PayPoints_EachProductAsksItsOwnAndAPaidAnswerGivesIt(string open, int buy, int smsProvider, int point, int coins, int lives)
 	{
 		Game.Start();
@@ -168,15 +168,12 @@ public class AndroidTests
 		AndroidSide.SetPaid(true);
 		int before = Coins;
 		Game.Press(open);
-		if (buy >= 0)
-			Game.Press("Buttons/shop_buy", buy);
-		else
-			Engine.Run(3.5f);
+		Game.Press("Buttons/shop_buy", buy);
 		Engine.Step();
 		Assert.Equal(new[] { point }, PayPoints());
 		Assert.Equal(before + coins, Coins);
 		Assert.Equal(30 + lives, MainMenu.intents_left);
-		Assert.Equal(buy < 0 ? -1 : 0, PlayerPrefs.GetInt("LevelComplete_0_2"));
+		Assert.Equal(open == "Buttons/levelblockbg" ? -1 : 0, PlayerPrefs.GetInt("LevelComplete_0_2"));
 		Assert.True(Game.Says(Game.L("PAY_SUCCESSWORDS")));
 	}
 

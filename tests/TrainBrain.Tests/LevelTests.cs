@@ -116,12 +116,24 @@ public class LevelTests
 		Assert.False(Game.Shows("Buttons/removecar_1"));
 		Engine.Run(2.1f);
 		Assert.False(Game.Shows("Buttons/jinbibuzu"));
-		Assert.Contains("showToast: " + LocaleManager.getLiteral("NOUI_TIPS_NEEDCOIN"), AndroidSide.Calls);
+		Assert.True(Game.Shows("Textures/shenhaolibao"));   // the gift offer; its close opens the shop
+		Game.Press("Buttons/2_eras");
+		Game.Press("Buttons/back");
+		Assert.False(Game.Shows("Textures/shenhaolibao"));
 
 		Play();
 		Assert.Equal(0.7f, Time.timeScale);
 		Assert.Equal(0, PlayerPrefs.GetInt("Prop_SpeedDown2", 1));
 		Assert.True(GameObject.Find("Car").active);
+
+		// With no lives, play opens the buy-lives panel.
+		MainMenu.intents_left = 0;
+		Application.LoadLevel(Application.loadedLevelName);
+		Engine.Run(0.1f);
+		Game.Press("Buttons/play_entergame");
+		Engine.Step();
+		Assert.True(Game.Shows("Textures/tllibao0"));
+		Assert.Equal(3, WorldUpdater.state);
 	}
 
 	[Fact]

@@ -134,15 +134,20 @@ public class MenuTests
 		Assert.True(Game.Says(Game.L("STARS_NEEDED_2", "stars", "20")));
 		Assert.True(Game.Says(Game.L("STARS_NEEDED_2", "stars", "36")));
 
-		// Level 3 comes after the unfinished level 2: the offer to open all (no UI: a toast, then the purchase, unpaid).
+		// Level 3 comes after the unfinished level 2: the open-all dialog. Its buy asks the purchase (unpaid); its close shuts it.
 		Assert.Equal("Buttons/levelblockbg", Level(3).Texture);
 		PressLevel(3);
-		Assert.Equal(new[] { Game.L("NOUI_TIPS_OPENLEVEL") }, Game.Toasts());
-		Engine.Run(2.5f);
-		Assert.Single(Game.Toasts());
-		Engine.Run(1);
-		Assert.Equal(new[] { Game.L("NOUI_TIPS_OPENLEVEL"), Game.L("BUY_FAILE") }, Game.Toasts());
-		Assert.Equal(0, PlayerPrefs.GetInt("LevelComplete_0_3"));
+		Assert.True(Game.Says(Game.L("OPENALL_HINTWORDS")));
+		Game.Press("Buttons/shop_buy");
+		Engine.Step();
+		Assert.Contains("MyGetJavaFunc: 6", AndroidSide.Calls);
+		Assert.Equal(new[] { Game.L("BUY_FAILE") }, Game.Toasts());
+		Assert.False(Game.Says(Game.L("OPENALL_HINTWORDS")));
+		Assert.Equal("Buttons/levelblockbg", Level(3).Texture);
+		PressLevel(3);
+		Game.Press("Buttons/close");
+		Engine.Step();
+		Assert.False(Game.Says(Game.L("OPENALL_HINTWORDS")));
 
 		PressLevel(1);
 		Engine.Run(2.5f);
