@@ -213,7 +213,7 @@ public class AndroidTests
 	{
 		Game.Start();
 		ToLevelOne();
-		string reply = Path.Combine(Path.GetTempPath(), "trainbrain-rank-" + Guid.NewGuid().ToString("N") + ".json");
+		string reply = Path.Combine(Application.persistentDataPath, "rank.json");
 		File.WriteAllText(reply, "{\"code\":0,\"toplist\":[{\"me\":0,\"rank\":1,\"name\":\"Bo\",\"score\":60},{\"me\":1,\"rank\":2,\"name\":\"Ana\",\"score\":3}]," +
 			"\"rangelist\":[{\"me\":1,\"rank\":2,\"name\":\"Ana\",\"score\":3},{\"me\":0,\"rank\":3,\"name\":\"Gu\",\"score\":1}]}");
 		GlobalData.RankURL = new Uri(reply).AbsoluteUri;

@@ -55,7 +55,7 @@ public class LevelTests
 	static void FailedPanel()
 	{
 		Game.Press("Buttons/2_eras");
-		Assert.True(Game.Says(LocaleManager.getLiteral("FAILED_WORDS1")));
+		Assert.True(Game.Says(Game.L("FAILED_WORDS1")));
 	}
 
 	static int Complete { get { return PlayerPrefs.GetInt("LevelComplete_0_9", 0); } }
@@ -103,8 +103,8 @@ public class LevelTests
 	{
 		Level(9, 4000);
 		Assert.Equal(3, WorldUpdater.state);
-		Assert.True(Game.Says(LocaleManager.getLiteral("NIVEL_NUMBER", "nivel", "9")));
-		Assert.True(Game.Says(LocaleManager.getLiteral("INTENTS_WORD", "nivel", "30")));
+		Assert.True(Game.Says(Game.L("NIVEL_NUMBER", "nivel", "9")));
+		Assert.True(Game.Says(Game.L("INTENTS_WORD", "nivel", "30")));
 		Game.Press("Buttons/speeddown2_0");
 		Assert.Equal(4000 - LevelSelection.PropCost[0], Coins);
 		Assert.True(Game.Shows("Buttons/speeddown2_1"));
@@ -162,7 +162,7 @@ public class LevelTests
 	{
 		Level(9);
 		Game.Press("Buttons/play_entergame");
-		Assert.True(Game.Says(LocaleManager.getLiteral("READY")));
+		Assert.True(Game.Says(Game.L("READY")));
 		Engine.Run(1);
 		Assert.Equal(0, WorldUpdater.state);
 		Assert.Equal(0f, Train.transform.position.x);
@@ -289,7 +289,7 @@ public class LevelTests
 		Game.Press("Buttons/skip");
 		Game.Press("Buttons/shop_buy");
 		Engine.Step();
-		Assert.Contains("showToast: " + LocaleManager.getLiteral("BUY_FAILE"), AndroidSide.Calls);
+		Assert.Contains(Game.L("BUY_FAILE"), Game.Toasts());
 		Assert.Equal("industrial_09", Application.loadedLevelName);
 		Assert.Equal(0, Complete);
 
