@@ -78,7 +78,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public void Play() => PlayClipAtPoint(clip, transform.position);
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; PlayClipAtPoint(clip, transform.position); }
 		public void Play(ulong delay) => Play();
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { if (clip != null) Debug.Log("[audio] " + clip.name); }
 	}

@@ -29,7 +29,7 @@ namespace UnityEngine
 			public bool done;
 		}
 
-		public const float FrameTime = 1f / 30f;
+		public static float FrameTime = 1f / 30f;  // the host's frame rate; Reset sets 30 a second again
 		public static Action<string> SceneBuilder;
 		public static List<DrawnItem> Drawn = new List<DrawnItem>();
 		public static List<string> Log = new List<string>();
@@ -52,7 +52,7 @@ namespace UnityEngine
 			objects.Clear(); routines.Clear(); posted.Clear(); touching.Clear(); levels.Clear();
 			Drawn = new List<DrawnItem>(); Log.Clear();
 			Resources.cache.Clear();
-			pendingLevel = null; frame = 0; fixedTime = 0;
+			pendingLevel = null; frame = 0; fixedTime = 0; FrameTime = 1f / 30f;
 			Time.time = 0; Time.deltaTime = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
 			Input.mouse = Vector3.zero; Input.down = Input.held = false; Input.keyUp = KeyCode.None;
 			GUI.ResetState(); GUI.depth = 0; GUI.click = null; GUI.pass = null;

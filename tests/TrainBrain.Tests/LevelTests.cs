@@ -224,6 +224,7 @@ public class LevelTests
 		Assert.Equal(4, Complete);
 		Assert.Equal(30, MainMenu.intents_left);
 		Assert.Contains("[audio] Audio/WinLoose/amazing", Engine.Log);
+		Assert.Single(Engine.Log, l => l.StartsWith("[umeng] FinishLevel"));
 
 		Game.Press("Buttons/next");
 		Assert.Equal("industrial_10", Application.loadedLevelName);
@@ -244,6 +245,7 @@ public class LevelTests
 		foreach (string b in new[] { "Buttons/backlevels", "Buttons/solution_icon", "Buttons/reload", "Buttons/skip" })
 			Assert.Single(Game.Buttons(b));
 		Assert.Equal(1, LevelSelection.GetFaileTimes(0, 9));
+		Assert.Single(Engine.Log, l => l.StartsWith("[umeng] FailLevel"));
 		Assert.Equal(0, Complete);
 		Assert.Equal(0, Coins);
 
@@ -305,6 +307,7 @@ public class LevelTests
 	public void O1_Bank_StopsItsTrainEarnsUpToItsLimitAndATapReleasesIt()
 	{
 		Level(9);
+		Engine.FrameTime = 1f / 120;  // over 100 frames a second a frame earns less than one coin
 		Play();
 		RunUntil(() => AtTheBank, 8);
 		Animation coin = GameObject.Find("coin").animation;

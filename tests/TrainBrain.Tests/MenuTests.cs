@@ -120,6 +120,23 @@ public class MenuTests
 		Engine.Run(1);
 		Assert.Equal(2, Game.MenuState);
 		Assert.True(Game.Shows("Buttons/playbg"));
+
+		// Escape closes the download alert with its buttons: the open-all dialog that comes next has its own.
+		Game.Press("Buttons/playbg");
+		Engine.Run(1.5f);
+		Game.Press("Worlds/world_fw");
+		Engine.Key(KeyCode.Escape);
+		Engine.Run(1.5f);
+		Assert.Equal(2, Game.MenuState);
+		Game.Press("Buttons/playbg");
+		Engine.Run(1.5f);
+		Engine.Drag(300, 360, 900, 360);
+		Engine.Run(1.5f);
+		Game.Press("Worlds/world_industrial");
+		Engine.Run(1.5f);
+		PressLevel(3);
+		Assert.Single(Game.Buttons("Buttons/shop_buy"));
+		Assert.Empty(Game.Buttons("Buttons/1_era"));
 	}
 
 	[Fact]

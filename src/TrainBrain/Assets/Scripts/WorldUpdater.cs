@@ -1844,8 +1844,8 @@ public class WorldUpdater : MonoBehaviour
 								AndroidManager.GetInstance().ShowBanner(3);
 								IsBannerAD = false;
 								Debug.Log("IsBannerAD....."+IsBannerAD);
+								Umeng.GA.FinishLevel(LevelCompletedRecord);
 							}
-							Umeng.GA.FinishLevel(LevelCompletedRecord);
 						
 						if(showFinishedAlert == 1){
 							showGameResultBG(_real_rect_pauseBgRect);
@@ -1967,8 +1967,8 @@ public class WorldUpdater : MonoBehaviour
 								AndroidManager.GetInstance().ShowAD(1);
 								Debug.Log("ShowAD......");
 								isAd = false;
+								Umeng.GA.FailLevel(LevelCompletedRecord);
 							}
-							Umeng.GA.FailLevel(LevelCompletedRecord);
 							
 							if (isShowFailSHLiBao)
 							{

@@ -10,6 +10,7 @@ public class Bank : UnityEngine.MonoBehaviour
 	public bool showFlecha;
 	private int moneyEarned;
 	private int elapsedTime;
+	private float moneyRest;
 	[System.NonSerialized()]
 	private static UnityEngine.Texture flecha_tex;
 	private UnityEngine.Rect flecha_rect;
@@ -92,7 +93,9 @@ public class Bank : UnityEngine.MonoBehaviour
 		{
 			if(this.moneyEarned < this.moneyLimit)
 			{
-				var oldMoney = ((int) UnityEngine.Mathf.Floor(UnityEngine.Time.deltaTime * 100));
+				this.moneyRest += UnityEngine.Time.deltaTime * 100;
+				var oldMoney = ((int) UnityEngine.Mathf.Floor(this.moneyRest));
+				this.moneyRest -= oldMoney;
 				if((oldMoney + this.moneyEarned) > this.moneyLimit)
 				{
 					oldMoney = this.moneyLimit - this.moneyEarned;
@@ -104,7 +107,7 @@ public class Bank : UnityEngine.MonoBehaviour
 					this.coins.gameObject.active=true;
 					this.coins.animation.Play();
 				}
-				else if(oldMoney == 0 && this.coins.animation.isPlaying)
+				else if(UnityEngine.Time.deltaTime == 0 && this.coins.animation.isPlaying)
 				{
 					this.coins.animation.Stop();
 					this.coins.gameObject.active=false;

@@ -110,7 +110,7 @@ public class CarWheelsMove : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					result.x = this.cx - 2.1f;
+					result.x = this.cx - 2.2f;
 					result.y = this.cz + offset - dif;
 				}
 			}

@@ -973,12 +973,14 @@ public partial class MainMenu : MonoBehaviour {
 	
 	public virtual void showEnterSHLiBao () {
 		isShowSHLiBao = true;
+		isBannerShow_2 = true;
 		ShowSHLiBaoCode = 2;
 		showSHLiBao (string.Empty);
 	}
 	
 	public virtual void showExitFrontSHLiBao () {
 		isShowSHLiBao = true;
+		isBannerShow_2 = true;
 		ShowSHLiBaoCode = 3;
 		showSHLiBao (string.Empty);
 	}
@@ -987,7 +989,6 @@ public partial class MainMenu : MonoBehaviour {
 	public virtual void showSHLiBao(string text) {
 		
 		
-		isBannerShow_2 = true;
 		if(isShowSHLiBao) {
 			
 			if(isBannerShow_2)  {
@@ -1123,7 +1124,8 @@ public partial class MainMenu : MonoBehaviour {
 		}
 		
 		if((Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) && Input.GetKeyUp(KeyCode.Escape)) {
-			alerta_visible = false;
+			bool alerta_was_visible = alerta_visible;
+			if(alerta_visible) closeAlerta();
 			if(InAppPayments.StoreState()) {
 				Debug.Log ("1");
 				AndroidManager.GetInstance().CloseBanner();
@@ -1134,7 +1136,7 @@ public partial class MainMenu : MonoBehaviour {
 				if(Time.realtimeSinceStartup - time_start <= 1){
 					
 				} else {
-					if(!alerta_visible) {
+					if(!alerta_was_visible) {
 						Debug.Log ("exit dialog");
 						InAppPayments.ExitGame();
 					}
@@ -1357,7 +1359,7 @@ public partial class MainMenu : MonoBehaviour {
 			
 			drawInfoLayer();
 			
-			audio.Play(65000);
+			if(!audio.isPlaying) audio.Play(65000);
 		} 
 		else if(state == 1) {
 			
@@ -2040,6 +2042,7 @@ public partial class MainMenu : MonoBehaviour {
 							InAppPayments.ShowSystemTips(LocaleManager.getLiteral("NOUI_TIPS_OPENLEVEL"));
 							yield return new WaitForSeconds(3);
 							InAppPayments.OpenAllMission(301);
+							yield break;
 						}
 												
 					}
@@ -2108,7 +2111,7 @@ public partial class MainMenu : MonoBehaviour {
 				{
 					AudioSource.PlayClipAtPoint(click_clip,transform.position);
 					if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
-						if(LevelSelection.coins_manager.GetPoints() > LevelSelection.era_unlock_price) { 
+						if(LevelSelection.coins_manager.GetPoints() >= LevelSelection.era_unlock_price) { 
 							alerta_buttons = true;
 							alerta_waiting = true;
 							createAlerta(LocaleManager.getLiteral("UNLOCK_ERA_COINS", "coins", string.Empty+LevelSelection.coins_manager.GetPoints(), "price", string.Empty+LevelSelection.era_unlock_price));
@@ -2264,7 +2267,7 @@ public partial class MainMenu : MonoBehaviour {
 					last_state = 3; 
 				} else {
 					currentWorld++;
-					scrollDest = (float)(1-currentWorld)*(bw_w+bm);
+					scrollDest = -(float)currentWorld*(bw_w+bm);
 					unlocking_level = currentWorld;
 					time_start = Time.realtimeSinceStartup;
 				}
