@@ -27,20 +27,26 @@ public static class Program
 		}
 	}
 
-	static float[] Numbers(string s)
+	// The first count numbers typed after the command; null when there are fewer or one is not a number.
+	static float[] Numbers(string s, int count)
 	{
-		return Array.ConvertAll(s.Split(' ', StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
+		string[] w = s.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		float[] n = new float[count];
+		for (int i = 0; i < count; i++)
+			if (i >= w.Length || !float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]))
+				return null;
+		return n;
 	}
 
 	static bool Command(string verb, string rest)
 	{
 		switch (verb)
 		{
-			case "click": float[] c = Numbers(rest); Engine.Click(c[0], c[1]); return true;
-			case "drag": float[] d = Numbers(rest); Engine.Drag(d[0], d[1], d[2], d[3]); return true;
+			case "click": float[] c = Numbers(rest, 2); if (c == null) return false; Engine.Click(c[0], c[1]); return true;
+			case "drag": float[] d = Numbers(rest, 4); if (d == null) return false; Engine.Drag(d[0], d[1], d[2], d[3]); return true;
 			case "tap": Engine.Tap(rest); return true;
 			case "key": if (rest != "escape") return false; Engine.Key(KeyCode.Escape); return true;
-			case "wait": Engine.Run(Numbers(rest)[0]); return true;
+			case "wait": float[] s = Numbers(rest, 1); if (s == null) return false; Engine.Run(s[0]); return true;
 			case "screen": Screen(); return true;
 			case "name": AndroidSide.TypeName(rest); Engine.Step(); return true;
 			case "code": AndroidSide.TypeExchangeCode(rest); Engine.Step(); return true;
