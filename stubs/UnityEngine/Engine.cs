@@ -29,7 +29,7 @@ namespace UnityEngine
 			public bool done;
 		}
 
-		public static float FrameTime = 1f / 30f;  // the host's frame rate; Reset sets 30 a second again
+		public static float FrameTime = 1f / 30f;  // one frame of the host's, in seconds; Reset sets 30 a second again
 		public static Action<string> SceneBuilder;
 		public static List<DrawnItem> Drawn = new List<DrawnItem>();
 		public static List<string> Log = new List<string>();
