@@ -393,14 +393,19 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O7_Coins_TheCoinAnimationPlaysTheClink()
+	public void O7_Coins_TheCoinAnimationPlaysTheClinkAndTheCoinIsHiddenAtTheLimit()
 	{
 		Level(9);
 		Play();
 		Assert.DoesNotContain("[audio] Audio/Rails/Rail banco", Engine.Log);
-		GameObject.Find("coin").animation.Play();
+		GameObject coin = GameObject.Find("coin");
+		coin.animation.Play();
 		Engine.Run(0.5f);
 		Assert.Single(Engine.Log, "[audio] Audio/Rails/Rail banco");
+
+		RunUntil(() => WorldUpdater.gold_earned == 300, 12);  // at 30 frames a second the limit comes as a clip ends
+		Engine.Step();
+		Assert.False(coin.active);
 	}
 
 	[Fact]

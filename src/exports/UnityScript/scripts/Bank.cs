@@ -120,7 +120,7 @@ public class Bank : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				if(this.coins.animation.isPlaying)
+				if(this.coins.gameObject.active)
 				{
 					this.coins.animation.Stop();
 					this.coins.gameObject.active=false;
