@@ -5,7 +5,7 @@ public class Agulles : UnityEngine.MonoBehaviour
 	public virtual void Start()
 	{
 		var railway = ((Railway_2x2_bifurc) bifurcacion.GetComponentInChildren(typeof(Railway_2x2_bifurc)));
-		railway.setPalanca(((UnityEngine.Component) ((UnityEngine.Component) this).transform).gameObject);
+		railway.setPalanca(this.transform.gameObject);
 	}
 	public virtual void Update()
 	{

@@ -34,16 +34,15 @@ public class Bank : UnityEngine.MonoBehaviour
 		this.showing_flecha = false;
 		Bank.empty_tex = ((UnityEngine.Texture) UnityEngine.Resources.Load("Buttons/removeblacktrain_0"));
 		Bank.flecha_tex = ((UnityEngine.Texture) UnityEngine.Resources.Load("Textures/flecha"));
-		this.flecha_rect = new UnityEngine.Rect(0f, 0f, ((float) UnityEngine.Screen.width) * 0.12f, ((float) UnityEngine.Screen.width) * 0.12f * Bank.flecha_tex.height / Bank.flecha_tex.width);
+		this.flecha_rect = new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width * 0.12f, UnityEngine.Screen.width * 0.12f * Bank.flecha_tex.height / Bank.flecha_tex.width);
 		this.vias = ((UnityEngine.Transform[]) new UnityScript.Lang.Array(3).ToBuiltin(typeof(UnityEngine.Transform)));
 		var i = 0;
 		var viaComp = default(UnityEngine.Transform);
-		var enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(((UnityEngine.Component) this).transform);
+		var enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.transform);
 		while (enumerator.MoveNext())
 		{
-			var slot = enumerator.Current;
-			viaComp = ((UnityEngine.Transform) slot);
-			if (((UnityEngine.Component) viaComp).tag == "via")
+			viaComp = ((UnityEngine.Transform) enumerator.Current);
+			if (viaComp.tag == "via")
 			{
 				this.vias[i] = viaComp;
 				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, viaComp);
@@ -53,15 +52,14 @@ public class Bank : UnityEngine.MonoBehaviour
 		var railway = default(Railway_1x1);
 		foreach (var via in this.vias)
 		{
-			railway = null;
-			railway = ((Railway_1x1) ((UnityEngine.Component) via).GetComponent(typeof(Railway_1x1)));
+			railway = ((Railway_1x1) via.GetComponent(typeof(Railway_1x1)));
 			railway.setSemaforo(null);
 			railway.setFrenando(false);
 		}
 		this.train = null;
-		this.high = ((HighlightPlane) ((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("hilight_plane")).GetComponent(typeof(HighlightPlane)));
+		this.high = ((HighlightPlane) this.transform.Find("hilight_plane").GetComponent(typeof(HighlightPlane)));
 		this.high.setDisabled();
-		this.coins = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("coin-anim/coin")).transform;
+		this.coins = this.transform.Find("coin-anim/coin").transform;
 		this.solutionRecorder = ((SolutionRecorder) UnityEngine.GameObject.Find("Main Camera").GetComponent(typeof(SolutionRecorder)));
 	}
 	public virtual void Update()
@@ -71,13 +69,13 @@ public class Bank : UnityEngine.MonoBehaviour
 			started = true;
 			UnityEngine.Transform coinsAnim = null;
 			var mainCamera = UnityEngine.GameObject.Find("Main Camera");
-			var screenPoint = mainCamera.camera.WorldToScreenPoint(((UnityEngine.Component) this).transform.position);
+			var screenPoint = mainCamera.camera.WorldToScreenPoint(this.transform.position);
 			this.flecha_rect.x = screenPoint.x - this.flecha_rect.width / 2;
 			this.flecha_rect.y = UnityEngine.Screen.height - screenPoint.y - this.flecha_rect.height * 2.0f;
 			this.flecha_rect_y = this.flecha_rect.y;
-			coinsAnim = ((UnityEngine.Transform) ((UnityEngine.Component) this).transform.Find("coin-anim"));
+			coinsAnim = this.transform.Find("coin-anim");
 			screenPoint = mainCamera.camera.WorldToScreenPoint(coinsAnim.position);
-			this.empty_rect = new UnityEngine.Rect(0f, 0f, ((float) UnityEngine.Screen.width) * 0.08f, ((float) UnityEngine.Screen.width) * 0.08f * Bank.empty_tex.height / Bank.empty_tex.width);
+			this.empty_rect = new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width * 0.08f, UnityEngine.Screen.width * 0.08f * Bank.empty_tex.height / Bank.empty_tex.width);
 			this.empty_rect.x = screenPoint.x - this.empty_rect.width / 2;
 			this.empty_rect.y = UnityEngine.Screen.height - screenPoint.y;
 			if (this.empty_rect.y < 0)
@@ -94,15 +92,15 @@ public class Bank : UnityEngine.MonoBehaviour
 			if(this.moneyEarned < this.moneyLimit)
 			{
 				this.moneyRest += UnityEngine.Time.deltaTime * 100;
-				var oldMoney = ((int) UnityEngine.Mathf.Floor(this.moneyRest));
-				this.moneyRest -= oldMoney;
-				if((oldMoney + this.moneyEarned) > this.moneyLimit)
+				var earnedNow = ((int) UnityEngine.Mathf.Floor(this.moneyRest));
+				this.moneyRest -= earnedNow;
+				if((earnedNow + this.moneyEarned) > this.moneyLimit)
 				{
-					oldMoney = this.moneyLimit - this.moneyEarned;
+					earnedNow = this.moneyLimit - this.moneyEarned;
 				}
-				this.moneyEarned = this.moneyEarned + oldMoney;
-				WorldUpdater.gold_earned += oldMoney;
-				if(oldMoney > 0 && !this.coins.animation.isPlaying)
+				this.moneyEarned = this.moneyEarned + earnedNow;
+				WorldUpdater.gold_earned += earnedNow;
+				if(earnedNow > 0 && !this.coins.animation.isPlaying)
 				{
 					this.coins.gameObject.active=true;
 					this.coins.animation.Play();
@@ -135,9 +133,9 @@ public class Bank : UnityEngine.MonoBehaviour
 	}
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Component) other).tag == "Player")
+		if (other.tag == "Player")
 		{
-			var train = ((TrainMovement) ((UnityEngine.Component) other).GetComponent(typeof(TrainMovement)));
+			var train = ((TrainMovement) other.GetComponent(typeof(TrainMovement)));
 			if (!train.is_wagon)
 			{
 				if (train.color == this.trainColor)
@@ -155,9 +153,9 @@ public class Bank : UnityEngine.MonoBehaviour
 	}
 	public virtual void OnTriggerExit(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Component) other).tag == "Player")
+		if (other.tag == "Player")
 		{
-			var train = ((TrainMovement) ((UnityEngine.Component) other).GetComponent(typeof(TrainMovement)));
+			var train = ((TrainMovement) other.GetComponent(typeof(TrainMovement)));
 			if (!train.is_wagon)
 			{
 				this.train = null;
@@ -171,7 +169,7 @@ public class Bank : UnityEngine.MonoBehaviour
 		if (!this.solutionRecorder.IsPlayingSolution())
 		{
 			this.DoOnMouseUp();
-			this.solutionRecorder.AddClick(((UnityEngine.Object) ((UnityEngine.Component) this).gameObject).name, ((UnityEngine.Component) this).transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
+			this.solutionRecorder.AddClick(this.gameObject.name, this.transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
 		}
 	}
 	public virtual void DoOnMouseUp()
@@ -205,7 +203,7 @@ public class Bank : UnityEngine.MonoBehaviour
 	{
         foreach (var via in this.vias)
         {
-			var railway = ((Railway_1x1) ((UnityEngine.Component) via).GetComponent(typeof(Railway_1x1)));
+			var railway = ((Railway_1x1) via.GetComponent(typeof(Railway_1x1)));
 			railway.setFrenando(fr);
 		}
     }

@@ -18,7 +18,7 @@ public class Barrier : UnityEngine.MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		var highObject = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("hilight_plane"));
+		var highObject = this.transform.Find("hilight_plane");
 		this.high = ((HighlightPlane) highObject.GetComponent(typeof(HighlightPlane)));
 		this.high.setEnabled();
 		this.solutionRecorder = ((SolutionRecorder) UnityEngine.GameObject.Find("Main Camera").GetComponent(typeof(SolutionRecorder)));
@@ -47,7 +47,7 @@ public class Barrier : UnityEngine.MonoBehaviour
 			this.time_remaining -= UnityEngine.Time.fixedDeltaTime;
 			if (this.time_remaining <= 0)
 			{
-				UnityEngine.AudioSource.PlayClipAtPoint(this.greenlight_clip, ((UnityEngine.Component) this).transform.position);
+				UnityEngine.AudioSource.PlayClipAtPoint(this.greenlight_clip, this.transform.position);
 				this.estado = this.BARRIER_OPEN;
 				this.time_remaining = 0;
 				var road = ((Road_01)this.tramo1.GetComponentInChildren(typeof(Road_01)));
@@ -56,8 +56,8 @@ public class Barrier : UnityEngine.MonoBehaviour
 				road.setFrenando(false);
 				road = ((Road_01)this.tramo3.GetComponentInChildren(typeof(Road_01)));
 				road.setFrenando(false);
-				((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("dummy_01/barrier")).animation.Play("barrier_up");
-				((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("dummy_02/barrier")).animation.Play("barrier_up");
+				this.transform.Find("dummy_01/barrier").animation.Play("barrier_up");
+				this.transform.Find("dummy_02/barrier").animation.Play("barrier_up");
 				this.high.setEnabled();
 			}
 		}
@@ -67,7 +67,7 @@ public class Barrier : UnityEngine.MonoBehaviour
 		if (!this.solutionRecorder.IsPlayingSolution())
 		{
 			this.DoOnMouseUp();
-			this.solutionRecorder.AddClick(((UnityEngine.Object) ((UnityEngine.Component) this).gameObject).name, ((UnityEngine.Component) this).transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
+			this.solutionRecorder.AddClick(this.gameObject.name, this.transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
 		}
 	}
 	public virtual void DoOnMouseUp()
@@ -88,8 +88,8 @@ public class Barrier : UnityEngine.MonoBehaviour
 			road.setFrenando(true);
 			road = ((Road_01)this.tramo3.GetComponentInChildren(typeof(Road_01)));
 			road.setFrenando(true);
-			((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("dummy_01/barrier")).animation.Play("barrier_down");
-			((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("dummy_02/barrier")).animation.Play("barrier_down");
+			this.transform.Find("dummy_01/barrier").animation.Play("barrier_down");
+			this.transform.Find("dummy_02/barrier").animation.Play("barrier_down");
 		}
 		else
 		{

@@ -25,7 +25,7 @@ public class BifurcClicker : UnityEngine.MonoBehaviour
 			{
 				BifurcClicker.flecha_tex = ((UnityEngine.Texture) UnityEngine.Resources.Load("Textures/flecha"));
 			}
-			this.flecha_rect = new UnityEngine.Rect(0f, 0f, ((float) UnityEngine.Screen.width) * 0.12f, ((float) UnityEngine.Screen.width) * 0.12f * BifurcClicker.flecha_tex.height / BifurcClicker.flecha_tex.width);
+			this.flecha_rect = new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width * 0.12f, UnityEngine.Screen.width * 0.12f * BifurcClicker.flecha_tex.height / BifurcClicker.flecha_tex.width);
 			this.showing_flecha = true;
 			this.start_time = UnityEngine.Time.time;
 		}
@@ -46,7 +46,7 @@ public class BifurcClicker : UnityEngine.MonoBehaviour
 			if ( !started )
 			{	
 				var mainCamera = UnityEngine.GameObject.Find("Main Camera");
-				var screenPoint = mainCamera.camera.WorldToScreenPoint(((UnityEngine.Component) this).transform.position);			
+				var screenPoint = mainCamera.camera.WorldToScreenPoint(this.transform.position);			
 				this.flecha_rect.x = screenPoint.x - this.flecha_rect.width * 0.5f;
 				this.flecha_rect.y = UnityEngine.Screen.height - screenPoint.y - this.flecha_rect.height * 1.2f;	
 				this.flecha_rect_y = this.flecha_rect.y;
@@ -63,7 +63,7 @@ public class BifurcClicker : UnityEngine.MonoBehaviour
 		if (!this.solutionRecorder.IsPlayingSolution())
 		{
 			this.DoOnMouseUp();
-			this.solutionRecorder.AddClick(((UnityEngine.Object) ((UnityEngine.Component) this).gameObject).name, ((UnityEngine.Component) this).transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
+			this.solutionRecorder.AddClick(this.gameObject.name, this.transform.position, UnityEngine.Time.realtimeSinceStartup - WorldUpdater.start_time);
 		}
 	}
 	public virtual void DoOnMouseUp()
@@ -80,7 +80,7 @@ public class BifurcClicker : UnityEngine.MonoBehaviour
 		{
 			return;
 		}
-		var bif = ((Railway_2x2_bifurc) ((UnityEngine.Component) ((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("Railway_2x2_bifurc_arrow_02/Railway_2x2")).GetComponent(typeof(Railway_2x2_bifurc))));
+		var bif = ((Railway_2x2_bifurc) this.transform.Find("Railway_2x2_bifurc_arrow_02/Railway_2x2").GetComponent(typeof(Railway_2x2_bifurc)));
 		bif.OnMouseUp();
 		this.showing_flecha = false;
 		WorldUpdater.destroyTutorial();

@@ -16,21 +16,21 @@ public class CameraFollow : UnityEngine.MonoBehaviour
 	}
 	public virtual void LateUpdate()
 	{
-		if (!(bool)(UnityEngine.Object) this.target)
+		if (!this.target)
 		{
 			return;
 		}
 		var wantedRotationAngle = this.target.eulerAngles.y;
 		var wantedHeight = this.target.position.y + this.height;
-		var currentRotationAngle = ((UnityEngine.Component) this).transform.eulerAngles.y;
-		var currentHeight = ((UnityEngine.Component) this).transform.position.y;
+		var currentRotationAngle = this.transform.eulerAngles.y;
+		var currentHeight = this.transform.position.y;
 		currentRotationAngle = UnityEngine.Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, this.rotationDamping * UnityEngine.Time.deltaTime);
 		currentHeight = UnityEngine.Mathf.Lerp(currentHeight, wantedHeight, this.heightDamping * UnityEngine.Time.deltaTime);
 		var currentRotation = UnityEngine.Quaternion.Euler(0, currentRotationAngle, 0);
-		((UnityEngine.Component) this).transform.position = this.target.position;
-		((UnityEngine.Component) this).transform.position -= currentRotation * UnityEngine.Vector3.forward * this.distance;
-		((UnityEngine.Component) this).transform.position = new UnityEngine.Vector3(((UnityEngine.Component) this).transform.position.x, currentHeight, ((UnityEngine.Component) this).transform.position.z);
-		((UnityEngine.Component) this).transform.LookAt(this.target);
+		this.transform.position = this.target.position;
+		this.transform.position -= currentRotation * UnityEngine.Vector3.forward * this.distance;
+		this.transform.position = new UnityEngine.Vector3(this.transform.position.x, currentHeight, this.transform.position.z);
+		this.transform.LookAt(this.target);
 	}
 	public virtual void Main()
 	{

@@ -26,13 +26,13 @@ public class CarMovement : UnityEngine.MonoBehaviour
 	public virtual void Start()
 	{
 		var color = UnityEngine.Mathf.Round(UnityEngine.Random.Range(0, this.pinturas.Length));
-		((UnityEngine.Component) this).renderer.material = this.pinturas[((int) color)];
-		this.shadow = ((UnityEngine.Component) this).transform.FindChild("contact_shadow");
-		var parachoques = ((UnityEngine.Component) ((UnityEngine.Component) this).transform.Find("parachoques"));
+		this.renderer.material = this.pinturas[((int) color)];
+		this.shadow = this.transform.FindChild("contact_shadow");
+		var parachoques = this.transform.Find("parachoques");
 		this.parachoq = ((Parachoques) parachoques.GetComponent(typeof(Parachoques)));
-		var nextPointDel = ((UnityEngine.Component) this).transform.Find("TrainPointDel");
+		var nextPointDel = this.transform.Find("TrainPointDel");
 		this.train_del = ((CarWheelsMove) nextPointDel.GetComponent(typeof(CarWheelsMove)));
-		var nextPointTras = ((UnityEngine.Component) this).transform.Find("TrainPointTras");
+		var nextPointTras = this.transform.Find("TrainPointTras");
 		this.train_tras = ((CarWheelsMove) nextPointTras.GetComponent(typeof(CarWheelsMove)));
 		this.train_del.setOtherWheels(this.train_tras);
 		this.train_tras.setOtherWheels(this.train_del);
@@ -84,12 +84,12 @@ public class CarMovement : UnityEngine.MonoBehaviour
 				this.transform.position = new UnityEngine.Vector3((this.train_del.nextx + this.train_tras.nextx)/2, this.y_pos, (this.train_del.nextz + this.train_tras.nextz)/2);
 				// calculo del angulo del tren
 				angle_train = UnityEngine.Mathf.Atan2(this.train_del.nextz - this.train_tras.nextz, this.train_del.nextx - this.train_tras.nextx);
-				((UnityEngine.Component) this).transform.rotation = (UnityEngine.Quaternion.AxisAngle(UnityEngine.Vector3.up, -angle_train + UnityEngine.Mathf.PI / 2) * UnityEngine.Quaternion.AxisAngle(UnityEngine.Vector3.right, 3 * ( UnityEngine.Mathf.PI / 2)));
+				this.transform.rotation = (UnityEngine.Quaternion.AxisAngle(UnityEngine.Vector3.up, -angle_train + UnityEngine.Mathf.PI / 2) * UnityEngine.Quaternion.AxisAngle(UnityEngine.Vector3.right, 3 * ( UnityEngine.Mathf.PI / 2)));
 			}
 		}
 		else
 		{
-			((UnityEngine.Component) this.shadow).active = false;
+			this.shadow.active = false;
 		}
 	}
 	public virtual void stopCar()
@@ -103,16 +103,16 @@ public class CarMovement : UnityEngine.MonoBehaviour
 			return;
 		}
 		this.descarrilado = 1;
-		((UnityEngine.Component) this).rigidbody.useGravity = true;
-		((UnityEngine.Component) this).rigidbody.velocity = ((UnityEngine.Component) this).rigidbody.rotation * UnityEngine.Vector3.down * this.vel_act;
+		this.rigidbody.useGravity = true;
+		this.rigidbody.velocity = this.rigidbody.rotation * UnityEngine.Vector3.down * this.vel_act;
 	}
 	public virtual void OnCollisionEnter(UnityEngine.Collision collision)
 	{
 		var coliderObject = collision.collider;
 		var script = default(CarMovement);
-		if (((UnityEngine.Component) coliderObject).tag == "car")
+		if (coliderObject.tag == "car")
 		{
-			script = ((CarMovement) ((UnityEngine.Component) coliderObject).GetComponent(typeof(CarMovement)));
+			script = ((CarMovement) coliderObject.GetComponent(typeof(CarMovement)));
 			script.descarrilar();
 			this.descarrilar();
 		}

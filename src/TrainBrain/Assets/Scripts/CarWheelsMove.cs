@@ -55,11 +55,11 @@ public class CarWheelsMove : UnityEngine.MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		var viaX = (int) UnityEngine.Mathf.Round(((UnityEngine.Component) this).transform.position.x / 5);
-		var viaZ = (int) UnityEngine.Mathf.Round(((UnityEngine.Component) this).transform.position.z / 5);
+		var viaX = (int) UnityEngine.Mathf.Round(this.transform.position.x / 5);
+		var viaZ = (int) UnityEngine.Mathf.Round(this.transform.position.z / 5);
 		if ( viaX != this.currentViaX || viaZ != this.currentViaZ )
 		{	
-			var via = ViasIndex.getInstance().checkRoadIndex(viaX, viaZ, ((UnityEngine.Component) this.transform).gameObject, this.currentVia); 
+			var via = ViasIndex.getInstance().checkRoadIndex(viaX, viaZ, this.transform.gameObject, this.currentVia); 
 			if (via != this.currentVia)
 			{
                 this.currentVia = via;
@@ -75,8 +75,8 @@ public class CarWheelsMove : UnityEngine.MonoBehaviour
 	}
 	public virtual void updatepos()
 	{
-		this.nextx = ((UnityEngine.Component) this).transform.position.x;
-		this.nextz = ((UnityEngine.Component) this).transform.position.z;
+		this.nextx = this.transform.position.x;
+		this.nextz = this.transform.position.z;
 		this.lastx = this.nextx;
 		this.lastz = this.nextz;
 	}
@@ -187,17 +187,17 @@ public class CarWheelsMove : UnityEngine.MonoBehaviour
 			}
 			if (ang > 0)
 			{
-				x0 = ((UnityEngine.Component) this).transform.position.x;
+				x0 = this.transform.position.x;
 				z0 = cz - offset;
-				x1 = ((UnityEngine.Component) this).transform.position.x;
+				x1 = this.transform.position.x;
 				z1 = cz + offset;
 			}
 			else
 			{
 				x0 = cx - offset;
-				z0 = ((UnityEngine.Component) this).transform.position.z;
+				z0 = this.transform.position.z;
 				x1 = cx + offset;
-				z1 = ((UnityEngine.Component) this).transform.position.z;
+				z1 = this.transform.position.z;
 			}
 			d0 = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(x0, z0), new UnityEngine.Vector2(this.nextx, this.nextz));
 			d1 = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(x1, z1), new UnityEngine.Vector2(this.nextx, this.nextz));
@@ -224,7 +224,7 @@ public class CarWheelsMove : UnityEngine.MonoBehaviour
 		}
 		else if (tipo_via == 2)
 		{
-			var r = UnityEngine.Mathf.Sqrt(UnityEngine.Mathf.Pow(this.cx - ((UnityEngine.Component) this).transform.position.x, 2) + UnityEngine.Mathf.Pow(this.cz - ((UnityEngine.Component) this).transform.position.z, 2));
+			var r = UnityEngine.Mathf.Sqrt(UnityEngine.Mathf.Pow(this.cx - this.transform.position.x, 2) + UnityEngine.Mathf.Pow(this.cz - this.transform.position.z, 2));
 			if (r > 10)
 			{
 				this.radius = 12.35f;

@@ -15,7 +15,7 @@ public class CoinsAnim : UnityEngine.MonoBehaviour
 	}
 	public virtual void PlayClink()
 	{
-		UnityEngine.AudioSource.PlayClipAtPoint(CoinsAnim.clink_clip, ((UnityEngine.Component) this).transform.position);
+		UnityEngine.AudioSource.PlayClipAtPoint(CoinsAnim.clink_clip, this.transform.position);
 	}
 	public virtual void Main()
 	{

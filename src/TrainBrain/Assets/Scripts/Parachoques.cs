@@ -15,7 +15,7 @@ public class Parachoques : UnityEngine.MonoBehaviour
 	}
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Component) other).tag == "car" && other.transform != this.transform.parent && !this.coches.Contains(other))
+		if (other.tag == "car" && other.transform != this.transform.parent && !this.coches.Contains(other))
 		{
 			this.coches.Add(other);
 			this.chocando = true;

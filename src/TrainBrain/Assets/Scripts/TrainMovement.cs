@@ -92,7 +92,7 @@ public class TrainMovement : UnityEngine.MonoBehaviour
 	}
 	public virtual void OnCollisionEnter(UnityEngine.Collision collision)
 	{
-		var other = (UnityEngine.Component) collision.collider;
+		var other = collision.collider;
 		if (other.tag == "Player")
 		{
 			((TrainMovement) other.GetComponent(typeof(TrainMovement))).descarrilar();
