@@ -50,7 +50,7 @@ public class InAppPayments : MonoBehaviour
     public static string buy_coins_11 = "coins_11";
     [NonSerialized()]
     private static bool is_enabled = false;
-    private Texture tex_level_complete = null;
+    private Texture tex_buybutton = null;
     private Texture tex_backbutton = null;
     private Texture tex_background = null;
     private GUIStyle butstyle;
@@ -504,10 +504,10 @@ public class InAppPayments : MonoBehaviour
         Debug.Log("show pay success ui");
         this.butstyle.normal.background = (Texture2D)tex_successbg;
         GUI.Box(this.rect_successbg, string.Empty, this.butstyle);
-        MainMenu.showLabel((float)Screen.width * 0.21f, (float)Screen.height * 0.12f, (float)Screen.width * 0.6f, (float)Screen.height * 0.3f, 90, LocaleManager.getLiteral("PAY_SUCCESSWORDS"));
-        MainMenu.showLabel((float)Screen.width * 0.13f, (float)Screen.height * 0.31f, (float)Screen.width * 0.4f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT0"));
-        MainMenu.showLabel((float)Screen.width * 0.137f, (float)Screen.height * 0.43f, (float)Screen.width * 0.4f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT1"));
-        MainMenu.showLabel((float)Screen.width * 0.13f, (float)Screen.height * 0.5f, (float)Screen.width * 0.7f, (float)Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT2"));
+        MainMenu.showLabel(Screen.width * 0.21f, Screen.height * 0.12f, Screen.width * 0.6f, Screen.height * 0.3f, 90, LocaleManager.getLiteral("PAY_SUCCESSWORDS"));
+        MainMenu.showLabel(Screen.width * 0.13f, Screen.height * 0.31f, Screen.width * 0.4f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT0"));
+        MainMenu.showLabel(Screen.width * 0.137f, Screen.height * 0.43f, Screen.width * 0.4f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT1"));
+        MainMenu.showLabel(Screen.width * 0.13f, Screen.height * 0.5f, Screen.width * 0.7f, Screen.height * 0.2f, 50, LocaleManager.getLiteral("PAY_SUCCESSCONTENT2"));
         this.butstyle.normal.background = (Texture2D)tex_buttonBack;
         if (GUI.Button(this.rect_buttonBack, string.Empty, this.butstyle))
         {
@@ -536,8 +536,8 @@ public class InAppPayments : MonoBehaviour
             DrawBuyLeft();
             if (StoreState())
             {
-                GUI.color = new Color((float)0, (float)0, (float)0, 0.7f);
-                GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.tex_background, ScaleMode.StretchToFill);
+                GUI.color = new Color(0, 0, 0, 0.7f);
+                GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.tex_background, ScaleMode.StretchToFill);
                 GUI.color = Color.white;
                 if (!response_received)
                 {
@@ -550,7 +550,7 @@ public class InAppPayments : MonoBehaviour
                     {
                         this.butstyle.normal.background = (Texture2D)InAppPayments.iconTextures[i];
                         GUI.Box(InAppPayments.rectItems[i], string.Empty, this.butstyle);
-                        this.butstyle.normal.background = (Texture2D)this.tex_level_complete;
+                        this.butstyle.normal.background = (Texture2D)this.tex_buybutton;
                         if (GUI.Button(InAppPayments.rectBtns[i], string.Empty, this.butstyle))
                         {
                             Debug.Log("rectBtns:" + i);
@@ -617,7 +617,7 @@ public class InAppPayments : MonoBehaviour
     {
         InAppPayments.restorePurchases();
         this.butstyle = new UnityEngine.GUIStyle();
-        this.tex_level_complete = ((UnityEngine.Texture)(global::UnityEngine.Resources.Load("Buttons/shop_buy")));
+        this.tex_buybutton = ((UnityEngine.Texture)(global::UnityEngine.Resources.Load("Buttons/shop_buy")));
         this.tex_backbutton = ((UnityEngine.Texture)(global::UnityEngine.Resources.Load("Buttons/back")));
         this.tex_background = ((UnityEngine.Texture)(global::UnityEngine.Resources.Load("Textures/blackBackGround")));
         this.tex_gameTipsBg = ((UnityEngine.Texture)(global::UnityEngine.Resources.Load("Textures/blackBackGround")));
@@ -679,8 +679,7 @@ public class InAppPayments : MonoBehaviour
             }
             if (i > 0)
             {
-                int index = i - 1;
-                InAppPayments.rectIntentBtns[index] = MainMenu.GetRealRect(spaceX * i + startX + 70, 540, 112, 69);
+                InAppPayments.rectIntentBtns[i - 1] = MainMenu.GetRealRect(spaceX * i + startX + 70, 540, 112, 69);
             }
             i++;
         }
@@ -723,8 +722,8 @@ public class InAppPayments : MonoBehaviour
     {
         if (InAppPayments.BuyLeftState())
         {
-            GUI.color = new Color((float)0, (float)0, (float)0, 0.7f);
-            GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.tex_gameTipsBg, ScaleMode.StretchToFill);
+            GUI.color = new Color(0, 0, 0, 0.7f);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.tex_gameTipsBg, ScaleMode.StretchToFill);
             GUI.color = Color.white;
             if (!response_received)
             {
@@ -740,7 +739,7 @@ public class InAppPayments : MonoBehaviour
             i = 0;
             while (i < 2)
             {
-                this.butstyle.normal.background = (Texture2D)this.tex_level_complete;
+                this.butstyle.normal.background = (Texture2D)this.tex_buybutton;
                 if (GUI.Button(InAppPayments.rectIntentBtns[i], string.Empty, this.butstyle))
                 {
                     Debug.Log("rectIntentBtns:" + i);
@@ -785,7 +784,7 @@ public class InAppPayments : MonoBehaviour
             {
                 content = "0:00";
             }
-            MainMenu.showLabel((float)Screen.width * 0.19f, (float)Screen.width * 0.27f, (float)Screen.width * 0.2f, (float)Screen.width * 0.04f, 50, content);
+            MainMenu.showLabel(Screen.width * 0.19f, Screen.width * 0.27f, Screen.width * 0.2f, Screen.width * 0.04f, 50, content);
             GUI.enabled = true;
         }
     }
