@@ -294,12 +294,11 @@ public partial class MainMenu : MonoBehaviour {
 			else
 			   GUI.Box(rect_alertBg, string.Empty, buttonstyle);
 
-			float dx = 0.2f;
 			if(Convert.ToBoolean(mERA_buttons_unlockworld))
 				showLabel(Screen.width*0.27f, Screen.height*0.26f, Screen.width*0.48f, Screen.height*0.3f, 70, alerta_text);
 			else
 				showLabel(Screen.width*0.29f, Screen.height*0.26f, Screen.width*0.42f, Screen.height*0.3f, 70, alerta_text);
-			buttonstyle.normal.background = (Texture2D)null;
+			buttonstyle.normal.background = null;
 			GUI.Window (0, new Rect(0,0,Screen.width,Screen.height),showAlertaWindow,string.Empty,buttonstyle);
 		}
 	}
@@ -323,17 +322,16 @@ public partial class MainMenu : MonoBehaviour {
 				buttonstyle.normal.background = (Texture2D)tex_1_era;
 				if(GUI.Button(rect_ok,"",buttonstyle)) {
 				
-					int state = mERA_State;
-					if(state == 1) {
+					if(mERA_State == 1) {
 						Application.LoadLevel ("OBB_DOWNLOAD0");
 						DownloadObb0.AutoDouwnLoad = true;
-					} else if(state == 2) {
+					} else if(mERA_State == 2) {
 						Application.LoadLevel ("OBB_DOWNLOAD1");
 						DownloadObb1.AutoDouwnLoad = true;
-					} else if(state == 3) {
+					} else if(mERA_State == 3) {
 						Application.LoadLevel ("OBB_DOWNLOAD2");
 						DownloadObb2.AutoDouwnLoad = true;
-					} else if(state == 4) {
+					} else if(mERA_State == 4) {
 						Application.LoadLevel ("OBB_DOWNLOAD3");
 						DownloadObb3.AutoDouwnLoad = true;						
 					}
@@ -443,7 +441,7 @@ public partial class MainMenu : MonoBehaviour {
 	}
 
 	public static Rect GetRealRect(float x,float y,float width,float height){
-		return new Rect((float)x * m_fScaleWidth, (float)y * m_fScaleHeight, (float)width * m_fScaleWidth, (float)height * m_fScaleHeight); 
+		return new Rect(x * m_fScaleWidth, y * m_fScaleHeight, width * m_fScaleWidth, height * m_fScaleHeight); 
 	}	
 	
 	public virtual string getTipWords()
@@ -452,14 +450,14 @@ public partial class MainMenu : MonoBehaviour {
 	}
 	public virtual string getImageName()
 	{
-		string[] b = new string[] {"industrial_01",
+		string[] imageNames = new string[] {"industrial_01",
 			"fw_01",
 			"fw_01",
 			"industrial_01",
 			"industrial_01",
 			"modern_02",
 			"modern_02"};
-		return b[UnityEngine.Random.Range(0, 6)];
+		return imageNames[UnityEngine.Random.Range(0, 6)];
 	}
 	
 	
@@ -626,7 +624,7 @@ public partial class MainMenu : MonoBehaviour {
 		
 		int i;
 		int tmpStarsNumber;
-		WorldHadStarsNumber = new int[5];
+		WorldHadStarsNumber = new int[LevelSelection.LevelCount.Length];
 		
 		for(i = 0; i < WorldHadStarsNumber.Length; i++) {
 			tmpStarsNumber = AndroidManager.GetInstance().getStarsNumberWithWorldId(i);
@@ -714,7 +712,6 @@ public partial class MainMenu : MonoBehaviour {
 		tex_ready3 = (Texture)Resources.Load("Textures/ready_bg3");
 		
 		
-		float newheight3 = Screen.width*0.5f *  tex_ready3.height / tex_ready3.width;
 		rect_bg3= GetRealRect(640,-86,640,190); 
 		tex_alertbg = (Texture)Resources.Load("Textures/alert_bg");
 		tex_about = (Texture)Resources.Load("Textures/about");
@@ -747,7 +744,6 @@ public partial class MainMenu : MonoBehaviour {
 		tex_coins = (Texture)Resources.Load("Buttons/gold");
 		tex_new_levels = (Texture)Resources.Load("Buttons/new_levels");
 		rect_levels = GetRealRect(0,0,1,1);
-		float dy = 0.1f;
 		
 		rect_bg = GetRealRect(128,72,1024,672);
 		rect_alertBg = GetRealRect(344,154,604,361);
@@ -776,14 +772,10 @@ public partial class MainMenu : MonoBehaviour {
 		rect_button_leaderboards = GetRealRect(11,130,108,108);
 		rect_button_logout = GetRealRect(11,248,108,108);
 		
-		float newheight = (float)Screen.width * tex_renmetra.height / tex_renmetra.width;
-		float ydif = (Screen.height - newheight) / 2;
 		rect_renmetra = GetRealRect(0,40,1280,640);
 		
-		newheight3 = (float)Screen.width* tex_welcome.height / tex_welcome.width;
-		ydif = (Screen.height - newheight3) / 2;
-		rect_welcome = GetRealRect(0,0,1280,720);
-		rect_full = GetRealRect(0,0,1280,720);
+		rect_welcome = GetRealRect(0,0,GlobalData.BaseWidth,GlobalData.BaseHeight);
+		rect_full = GetRealRect(0,0,GlobalData.BaseWidth,GlobalData.BaseHeight);
 		buttonstyle = new GUIStyle();
 		buttonstyle.normal.textColor = Color.white;
 		
@@ -835,13 +827,10 @@ public partial class MainMenu : MonoBehaviour {
 			Umeng.Analytics.SetLogEnabled(false);
 			
 			
-			string adId =SystemInfo.deviceUniqueIdentifier.GetHashCode()+"";
-			Umeng.GA.ProfileSignIn(adId);
+			Umeng.GA.ProfileSignIn(SystemInfo.deviceUniqueIdentifier.GetHashCode()+"");
 			
 			fistTime = false;
 		} 
-		DateTime today;
-		today = DateTime.Now;
 		
 		string date_today = "time_"+DateTime.Now.Month + "_" + DateTime.Now.Day;
 		int today_has_displayed = PlayerPrefs.GetInt(date_today, 0);
@@ -926,24 +915,21 @@ public partial class MainMenu : MonoBehaviour {
 	
 	public virtual  void getTodayGift() {
 		
-		DateTime today;
-		today = DateTime.Now;
-		
 		string date_today = "time_"+DateTime.Now.Month + "_" + DateTime.Now.Day;
 		PlayerPrefs.SetInt(date_today, 1);
 		
 		Debug.Log("get gift times:" + HadGetGiftTimes);
 		int[] GivenMoney = new int[] { 10000, 12000, 14000, 16000, 18000, 20000,25000};
-		int currCoins = GivenMoney[HadGetGiftTimes];
+		int giftCoins = GivenMoney[HadGetGiftTimes];
 		
-		InAppPayments.AddCoins(currCoins);
+		InAppPayments.AddCoins(giftCoins);
 		
 		HadGetGiftTimes ++;
 		PlayerPrefs.SetInt("GetGiftTimes", HadGetGiftTimes);
 		
 		PlayerPrefs.Save();
 		
-		Umeng.GA.Bonus (currCoins, Umeng.GA.BonusSource.Source2);
+		Umeng.GA.Bonus (giftCoins, Umeng.GA.BonusSource.Source2);
 		if(HadGetGiftTimes < 7)
 			updateGiftIcon();
 	}
@@ -1210,7 +1196,7 @@ public partial class MainMenu : MonoBehaviour {
 					if(cw < -(LevelSelection.LevelCount.Length-1))
 						cw = -(LevelSelection.LevelCount.Length-1);	
 					lastCw = cw;
-					scrollDest = (float)cw*(bw_w+bm);
+					scrollDest = cw*(bw_w+bm);
 				} 
 			}
 			
@@ -1263,8 +1249,7 @@ public partial class MainMenu : MonoBehaviour {
 		}
 		else
 		{
-			string info = response.text;
-			intents_left_last_time = info;
+			intents_left_last_time = response.text;
 			
 		}
 		
@@ -1299,13 +1284,9 @@ public partial class MainMenu : MonoBehaviour {
 	
 	public virtual	void showCoins()
 	{
-		bool isLiuLiangSunppTest = true;
-		
 		if(!LevelSelection.usesCoins) return;	
 		
 		
-		float offY = 0.62f;
-		int i;
 		showTopRightBk();
 		GUI.DrawTexture(GetRealRect(845,4,64,64),tex_gold,ScaleMode.StretchToFill,true);
 		int coins = LevelSelection.coins_manager.GetPoints();
@@ -1548,7 +1529,6 @@ public partial class MainMenu : MonoBehaviour {
 	
 	
 	public virtual void drawCredits() {
-		float time = Time.time - credits_time;
 		GUI.Button(rect_logo,"",logostyle);
 		GUI.color = new Color(1, 1, 1, 1);
 		buttonstyle.normal.background = (Texture2D)tex_backbutton;
@@ -1559,9 +1539,8 @@ public partial class MainMenu : MonoBehaviour {
 			last_state = 9;
 			time_start = Time.realtimeSinceStartup;
 		}
-		float alpha = anim_alpha;
 		Color color = GUI.color;
-		color.a = alpha;
+		color.a = anim_alpha;
 		GUI.color = color;
 		
 		default_color = new Color(1, 0.48f, 0.03f);
@@ -1677,38 +1656,38 @@ public partial class MainMenu : MonoBehaviour {
 			
 			if(AndroidManager.GetInstance().getRankInfoResultCode() == "0") {
 				
-				string a = "";
-				string b = "";
-				string c = "";
-				string num = "0";
+				string rank = "";
+				string name = "";
+				string score = "";
+				string me = "0";
 				string listname = "";
 				int listcount;
 				
 				listname = "toplist";
 				listcount = AndroidManager.GetInstance().getPlayersCount(listname);
-				int temp;
-				for(temp = 0; temp < listcount; temp++) {
-					num = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 0);
-					b = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 2);
-					c = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 3);
-					default_color = (num == "1") ? Color.yellow : Color.white;
-					showLabel(Screen.width*0.22f, Screen.height*(0.35f+temp*0.102f), Screen.width*0.13f, Screen.height*0.05f, 40, b); 
-					default_color = (num == "1") ? Color.yellow : Color.white;
-					showLabel(Screen.width*0.32f, Screen.height*(0.352f+temp*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, c);
+				int row;
+				for(row = 0; row < listcount; row++) {
+					me = AndroidManager.GetInstance().getPlayerInfo(listname, row, 0);
+					name = AndroidManager.GetInstance().getPlayerInfo(listname, row, 2);
+					score = AndroidManager.GetInstance().getPlayerInfo(listname, row, 3);
+					default_color = (me == "1") ? Color.yellow : Color.white;
+					showLabel(Screen.width*0.22f, Screen.height*(0.35f+row*0.102f), Screen.width*0.13f, Screen.height*0.05f, 40, name); 
+					default_color = (me == "1") ? Color.yellow : Color.white;
+					showLabel(Screen.width*0.32f, Screen.height*(0.352f+row*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, score);
 				}
 				listname = "rangelist";
 				listcount = AndroidManager.GetInstance().getPlayersCount(listname);
-				for(temp = 0; temp < listcount; temp++) {
-					num = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 0);
-					a = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 1);
-					b = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 2);
-					c = AndroidManager.GetInstance().getPlayerInfo(listname, temp, 3);
-					default_color = (num == "1") ? Color.yellow : Color.white;
-					showLabel(Screen.width*0.5f, Screen.height*(0.35f+temp*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, a); 
-					default_color = (num == "1") ? Color.yellow : Color.white;
-					showLabel(Screen.width*0.62f, Screen.height*(0.35f+temp*0.102f), Screen.width*0.13f, Screen.height*0.05f, 40, b);
-					default_color = (num == "1") ? Color.yellow : Color.white;
-					showLabel(Screen.width*0.72f, Screen.height*(0.352f+temp*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, c);
+				for(row = 0; row < listcount; row++) {
+					me = AndroidManager.GetInstance().getPlayerInfo(listname, row, 0);
+					rank = AndroidManager.GetInstance().getPlayerInfo(listname, row, 1);
+					name = AndroidManager.GetInstance().getPlayerInfo(listname, row, 2);
+					score = AndroidManager.GetInstance().getPlayerInfo(listname, row, 3);
+					default_color = (me == "1") ? Color.yellow : Color.white;
+					showLabel(Screen.width*0.5f, Screen.height*(0.35f+row*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, rank); 
+					default_color = (me == "1") ? Color.yellow : Color.white;
+					showLabel(Screen.width*0.62f, Screen.height*(0.35f+row*0.102f), Screen.width*0.13f, Screen.height*0.05f, 40, name);
+					default_color = (me == "1") ? Color.yellow : Color.white;
+					showLabel(Screen.width*0.72f, Screen.height*(0.352f+row*0.102f), Screen.width*0.1f, Screen.height*0.05f, 40, score);
 				}
 			}
 	}
@@ -1839,10 +1818,9 @@ public partial class MainMenu : MonoBehaviour {
 	public virtual void drawWorldSelection(float alpha) {
 		int i;
 		Rect r;
-		Vector3 offset = new Vector3();
-		float x=0,y,w;
+		float x=0,y;
 		bw = 0.9f*bw_w;
-		bh = 0.9f*bw*(float)tex_worlds[0].height/(float)tex_worlds[0].width;
+		bh = 0.9f*bw*tex_worlds[0].height/tex_worlds[0].width;
 		if(state == 3)
 		{
 			if(!scrolling) {
@@ -1857,7 +1835,6 @@ public partial class MainMenu : MonoBehaviour {
 				GUI.color = new Color(0.7f, 0.7f, 0.7f, alpha*0.6f);
 			else
 				GUI.color = new Color(1, 1, 1, alpha);
-			w = i;
 			y = (Screen.height - bh)/2-bh*0.05f;
 
 			bool world_completed = i == 0;
@@ -1868,7 +1845,7 @@ public partial class MainMenu : MonoBehaviour {
 				world_completed = PlayerPrefs.GetInt("LevelComplete_"+j+"_"+LevelSelection.LevelCount[j],0) > 0;
 			}
 			
-			r = new Rect(w*(bm+bw)+x, y, bw, bh);
+			r = new Rect(i*(bm+bw)+x, y, bw, bh);
 
 			buttonstyle.normal.background = (Texture2D)tex_worlds[i];
 			if(GUI.Button(r,"",buttonstyle)) {
@@ -1952,7 +1929,6 @@ public partial class MainMenu : MonoBehaviour {
 			}
 			if(i > 0 && i < LevelSelection.LevelCount.Length-1) {
 				r = new Rect(r.x-r.width*0.18f, r.y*0.99f, tex_candau.width*bh*2/tex_candau.height, bh*1.08f);
-				Rect r2 = new Rect(r.x+r.width*0.4f, r.y*1.7f, 0.5f*tex_candau.width*bh/tex_candau.height, 0.5f*bh);
 				if((PlayerPrefs.GetInt("LoadComplete1") != 1) && i == LevelSelection.DownloadStartIndex + 1) 
 		   		  GUI.DrawTexture (r, tex_noresource);
 		   		if((PlayerPrefs.GetInt("LoadComplete2") != 1) && i == LevelSelection.DownloadStartIndex + 2) 
@@ -1995,7 +1971,6 @@ public partial class MainMenu : MonoBehaviour {
 	}
 
 	public virtual	void unLockLevel(int level) {
-	    int prog = PlayerPrefs.GetInt("LevelComplete_0_0");
 		PlayerPrefs.SetInt("LevelComplete_" + currentWorld + "_" + (level-1), 1);
 	}
 
@@ -2008,7 +1983,7 @@ public partial class MainMenu : MonoBehaviour {
 		
 		int i;
 		bw = Screen.width*0.15f;
-		bh = bw*(float)tex_level_complete.height/(float)tex_level_complete.width;
+		bh = bw*tex_level_complete.height/tex_level_complete.width;
 		bm = Screen.width*0.005f;
 		bm2 = (Screen.width - 6*bw - 5*bm)/2;
 		bm3 = (Screen.height - 4*bh - 3*bm)*0.8f;
@@ -2155,9 +2130,9 @@ public partial class MainMenu : MonoBehaviour {
 		}
 		
 		
-		float aw = Screen.width * 0.09f;
-		float am = Screen.height*0.03f;
-		Rect backRect =  new Rect(am, Screen.height-am-aw*0.9f, aw*1.5f, aw);
+		float backw = Screen.width * 0.09f;
+		float backm = Screen.height*0.03f;
+		Rect backRect =  new Rect(backm, Screen.height-backm-backw*0.9f, backw*1.5f, backw);
 		buttonstyle.normal.background = (Texture2D)tex_backbutton;
 		if(GUI.Button(backRect,"",buttonstyle))
 		{
@@ -2204,7 +2179,7 @@ public partial class MainMenu : MonoBehaviour {
 			textstyle.wordWrap = true;
 		}
 		textstyle.alignment = default_anchor;
-		float scale = fs/80*(((float)Screen.width + (float)0)/800);
+		float scale = fs/80*((float)Screen.width/800);
 		Rect r = new Rect(x/scale, y/scale, w/scale, h/scale);
 		Matrix4x4 matrix = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS (new Vector3(0 , 0 , 0), Quaternion.identity, Vector3.one*scale);
@@ -2267,7 +2242,7 @@ public partial class MainMenu : MonoBehaviour {
 					last_state = 3; 
 				} else {
 					currentWorld++;
-					scrollDest = -(float)currentWorld*(bw_w+bm);
+					scrollDest = -currentWorld*(bw_w+bm);
 					unlocking_level = currentWorld;
 					time_start = Time.realtimeSinceStartup;
 				}
@@ -2306,7 +2281,7 @@ public partial class MainMenu : MonoBehaviour {
 			default_anchor = TextAnchor.UpperCenter;
 			showLabel(Screen.width*0.2f, Screen.height*(0.6f), Screen.width*0.6f, Screen.height*0.3f, 25, LocaleManager.getLiteral("UNLOCK_GOOGLE_PLAY")); 
 			levelbuttonstyle.normal.background = (Texture2D)tex_unlock;
-			if(GUI.Button(new Rect(Screen.width*0.3f, Screen.height*(0.7f), Screen.width*0.4f, Screen.width*0.4f*(float)tex_get_free.height/(float)tex_get_free.width),"",levelbuttonstyle)) {
+			if(GUI.Button(new Rect(Screen.width*0.3f, Screen.height*(0.7f), Screen.width*0.4f, Screen.width*0.4f*tex_get_free.height/tex_get_free.width),"",levelbuttonstyle)) {
 				currentWorld = world_selected_to_purchase;
 				state = 4;
 				last_state = 3;
@@ -2314,7 +2289,7 @@ public partial class MainMenu : MonoBehaviour {
 				
 				waiting_result = false;
 			}
-			showLabel(Screen.width*0.3f, Screen.height*(0.7f), Screen.width*0.4f, Screen.width*0.4f*(float)tex_get_free.height/(float)tex_get_free.width, 46, LocaleManager.getLiteral("UNLOCK_ERA")); 
+			showLabel(Screen.width*0.3f, Screen.height*(0.7f), Screen.width*0.4f, Screen.width*0.4f*tex_get_free.height/tex_get_free.width, 46, LocaleManager.getLiteral("UNLOCK_ERA")); 
 			buttonstyle.normal.background = (Texture2D)tex_backbutton;
 			if(GUI.Button(rect_button_back,"",buttonstyle))
 			{
@@ -2337,7 +2312,7 @@ public partial class MainMenu : MonoBehaviour {
 		default_anchor = TextAnchor.UpperCenter;
 		showLabel(Screen.width*0.2f, Screen.height*(0.4f), Screen.width*0.6f, Screen.height*0.3f, 20, LocaleManager.getLiteral("YOU_CAN_UNLOCK", "price", string.Empty+LevelSelection.era_unlock_price)); 
 		levelbuttonstyle.normal.background = (Texture2D)tex_unlock;
-		if(GUI.Button(new Rect(Screen.width*0.25f, Screen.height*(0.56f), Screen.width*0.5f, Screen.width*0.5f*(float)tex_unlock.height/(float)tex_unlock.width),"",levelbuttonstyle)) {
+		if(GUI.Button(new Rect(Screen.width*0.25f, Screen.height*(0.56f), Screen.width*0.5f, Screen.width*0.5f*tex_unlock.height/tex_unlock.width),"",levelbuttonstyle)) {
 			
 			if(LevelSelection.coins_manager.GetPoints() >= LevelSelection.era_unlock_price) { 
 				alerta_buttons = true;
@@ -2350,7 +2325,7 @@ public partial class MainMenu : MonoBehaviour {
 				time_start = Time.realtimeSinceStartup;
 			}
 		}
-		showLabel(Screen.width*0.25f, Screen.height*(0.56f), Screen.width*0.5f, Screen.width*0.5f*(float)tex_unlock.height/(float)tex_unlock.width, 46, LocaleManager.getLiteral("UNLOCK_ERA")); 
+		showLabel(Screen.width*0.25f, Screen.height*(0.56f), Screen.width*0.5f, Screen.width*0.5f*tex_unlock.height/tex_unlock.width, 46, LocaleManager.getLiteral("UNLOCK_ERA")); 
 		buttonstyle.normal.background = (Texture2D)tex_backbutton;
 		if(GUI.Button(rect_button_back,"",buttonstyle))
 		{
@@ -2362,13 +2337,9 @@ public partial class MainMenu : MonoBehaviour {
 			scrollOffset = -(float)currentWorld*(bw_w+bm);
 			scrollCurrent = -(float)currentWorld*(bw_w+bm);
 			currentWorld++;
-			scrollDest = -(float)currentWorld*(bw_w+bm);
+			scrollDest = -currentWorld*(bw_w+bm);
 			unlocking_level = currentWorld;
 		}
-		
-		float aw = Screen.width * 0.1f;
-		float am = Screen.height * 0.05f;
-		Rect backRect =  new Rect(Screen.width-am-aw, Screen.height-am-aw, aw, aw);
 	}
 	
 	
