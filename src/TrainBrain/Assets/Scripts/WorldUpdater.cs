@@ -53,7 +53,7 @@ public class WorldUpdater : MonoBehaviour
 	[NonSerialized]
 	public static int curPointState = -1;
 
-	private float moveSpeed = (float)3;
+	private float moveSpeed = 3;
 
 	[HideInInspector]
 	public bool finish;
@@ -355,8 +355,7 @@ public class WorldUpdater : MonoBehaviour
 
 				alertstyle.normal.background = (Texture2D)tex_alertbg;
 				GUI.Box(rect_alert, "", alertstyle);
-				float msg_alpha = .2f;
-				MainMenu.showLabel((float)Screen.width * 0.3f, (float)Screen.height * 0.26f, (float)Screen.width * 0.41f, (float)Screen.height * 0.3f, 70, alert_text);
+				MainMenu.showLabel(Screen.width * 0.3f, Screen.height * 0.26f, Screen.width * 0.41f, Screen.height * 0.3f, 70, alert_text);
 				
 				alertstyle.normal.background = null;
 				GUI.Window (1, new Rect(0, 0, Screen.width, Screen.height), showAlertWindow, "", alertstyle);
@@ -611,7 +610,7 @@ public class WorldUpdater : MonoBehaviour
 			bannerHidden = true;
 
 			// Ajustar camara a pantalla
-			float aspect = ((float)0 + (float)Screen.width) / (0 + (float)Screen.height);
+			float aspect = (0 + (float)Screen.width) / (0 + (float)Screen.height);
 			aspect = -2.25f * (aspect - (16.0f / 9.0f));
 			camera.fieldOfView = Mathf.Lerp(14, 18, aspect);
 
@@ -633,13 +632,8 @@ public class WorldUpdater : MonoBehaviour
 		this.rect_tutorial_bottom = MainMenu.GetRealRect (0, 576, 1280, 144);
 		this.rect_tutorial_bottom_original = MainMenu.GetRealRect (0, 576, 1280, 144);
 
-			float top_size = 0.1f;
-			float w_bg2 = Screen.width * (1 - 2 * top_size);
-			float h_bg2 = w_bg2 * tex_bg.height / tex_bg.width;
 			this.rect_bg = MainMenu.GetRealRect (128, 27, 1024, 672);
 			if (this.tutorial_image != null) {
-				float tut_img_width = UnityEngine.Screen.width * 0.25f;
-				float tut_img_height = tut_img_width * tutorial_image.height / tutorial_image.width;
 				tutorial_img_rect = MainMenu.GetRealRect (64, 756, 320, 312);
 			}
 				
@@ -657,8 +651,8 @@ public class WorldUpdater : MonoBehaviour
 		this.try_again_clip = (AudioClip)Resources.Load ("Audio/WinLoose/Try again" + (Application.loadedLevel % 2 + 1), typeof(AudioClip));
 		this.tex_addcoins = (Texture)Resources.Load ("Buttons/alert_buy1");
 
-		int n = PlayerPrefs.GetInt ("GameAudio", 1);
-		if (n == 0) {
+		int gameAudio = PlayerPrefs.GetInt ("GameAudio", 1);
+		if (gameAudio == 0) {
 			AudioListener.volume = 0;
 			AudioListener.pause = true;
 		} else {
@@ -737,15 +731,15 @@ public class WorldUpdater : MonoBehaviour
 
 		//props
 		tex_props = new Texture[6];
-		string b_p_2 = "Buttons/speeddown2_0";
-		string a_p_2 = "Buttons/speeddown2_1";
+		string speeddown2_icon = "Buttons/speeddown2_0";
+		string speeddown2_selected_icon = "Buttons/speeddown2_1";
 		string solucion_icon = "Buttons/solution_0";
 		if(state == 4){
-			b_p_2 = "Buttons/speeddown2_0_jx";
-			a_p_2 = "Buttons/speeddown2_1_jx";
+			speeddown2_icon = "Buttons/speeddown2_0_jx";
+			speeddown2_selected_icon = "Buttons/speeddown2_1_jx";
 			solucion_icon = "Buttons/solution_0_jx";
 		}
-		tex_props [0] = (Texture)Resources.Load (b_p_2);
+		tex_props [0] = (Texture)Resources.Load (speeddown2_icon);
 		tex_props [1] = (Texture)Resources.Load ("Buttons/speeddown1_0");
 		tex_props [2] = (Texture)Resources.Load ("Buttons/speed_normal_0");
 		tex_props [3] = (Texture)Resources.Load ("Buttons/removeblacktrain_0");
@@ -753,7 +747,7 @@ public class WorldUpdater : MonoBehaviour
 		tex_props [5] = (Texture)Resources.Load (solucion_icon);
 
 		tex_props_selected = new Texture[6];
-		tex_props_selected [0] = (Texture)Resources.Load (a_p_2);
+		tex_props_selected [0] = (Texture)Resources.Load (speeddown2_selected_icon);
 		tex_props_selected [1] = (Texture)Resources.Load ("Buttons/speeddown1_1");
 		tex_props_selected [2] = (Texture)Resources.Load ("Buttons/speed_normal_1");
 		tex_props_selected [3] = (Texture)Resources.Load ("Buttons/removeblacktrain_1");
@@ -825,11 +819,8 @@ public class WorldUpdater : MonoBehaviour
 
 
 		tutorial_tex = (Texture)Resources.Load ("Textures/tutorial_bg");
-		float h_bg = tutorial_tex.height * Screen.width * 0.8f / tutorial_tex.width;
 		tutorial_rect = MainMenu.GetRealRect(128, 547, 1024, 144);
 		tutorial_rect_original = MainMenu.GetRealRect(128, 547, 1024, 144);
-
-		float s = Screen.width * 0.5f * this.tex_ready3.height / this.tex_ready3.width;
 
 		this.rect_bg2 = MainMenu.GetRealRect(0, -76, 640, 180);
 		this.rect_play2 = MainMenu.GetRealRect(474, 12, 128, 128);
@@ -856,7 +847,6 @@ public class WorldUpdater : MonoBehaviour
 		if(respawns_cars.Length > 0){
 			hay_coches = true;
 		}
-		float sep_y = 0.62f;
 		this.rect_buy = MainMenu.GetRealRect (723, 4, 64, 64);
 		this.rect_free = MainMenu.GetRealRect (723, 4, 64, 64);
 
@@ -909,10 +899,7 @@ public class WorldUpdater : MonoBehaviour
 		}
 		Debug.Log ("MainMenu.showing_hint=" + showing_hint);
 			
-		int curPointsState = PlayerPrefs.GetInt ("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, 0);
-		curPointState = curPointsState;
-		int arrowFlag = PlayerPrefs.GetInt ("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, 0);
-		int curFinishStarts = PlayerPrefs.GetInt ("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, 0);
+		curPointState = PlayerPrefs.GetInt ("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel, 0);
 
 		rect_dialog_close = MainMenu.GetRealRect (880, 150, 77, 77);
 		rect_dialog_btn1 = MainMenu.GetRealRect (550, 390, 200, 110);
@@ -1025,10 +1012,8 @@ public class WorldUpdater : MonoBehaviour
 						}
 				}
 
-			int sum_earned = 0;
 			for ( i = 0; i < 4; i++) 
 			{
-				sum_earned += passengers_earned[i];
 				if (targetPassengers[i] > 0 && passengers_earned[i] < targetPassengers[i]) 
 				{
 					error_cause = "MISSING_PASSENGERS";
@@ -1198,57 +1183,57 @@ public class WorldUpdater : MonoBehaviour
 				string score = string.Empty;
 				string flag = "0";
 				
-				string flag_name = "toplist";
-				int count_flag = AndroidManager.GetInstance().getPlayersCount(flag_name);
+				string list_name = "toplist";
+				int players_count = AndroidManager.GetInstance().getPlayersCount(list_name);
 				int i = 0;
-				for (i = 0; i < count_flag; i++)
+				for (i = 0; i < players_count; i++)
 				{
-					flag = AndroidManager.GetInstance().getPlayerInfo(flag_name, i, 0);
-					id = AndroidManager.GetInstance().getPlayerInfo(flag_name, i, 2);
-					score = AndroidManager.GetInstance().getPlayerInfo(flag_name, i, 3);
+					flag = AndroidManager.GetInstance().getPlayerInfo(list_name, i, 0);
+					id = AndroidManager.GetInstance().getPlayerInfo(list_name, i, 2);
+					score = AndroidManager.GetInstance().getPlayerInfo(list_name, i, 3);
 					if (flag == "1")
 						MainMenu.default_color = Color.yellow;
 					else
 						MainMenu.default_color = Color.white;
-					MainMenu.showLabel((float)Screen.width * 0.22f, (float)Screen.height * (0.363f + i * 0.102f), (float)Screen.width * 0.13f, (float)Screen.height * 0.05f, 40, id);
+					MainMenu.showLabel(Screen.width * 0.22f, Screen.height * (0.363f + i * 0.102f), Screen.width * 0.13f, Screen.height * 0.05f, 40, id);
 					
 						
 					if (flag == "1")
 						MainMenu.default_color = Color.yellow;
 					else
 						MainMenu.default_color = Color.white;
-					MainMenu.showLabel((float)Screen.width * 0.32f, (float)Screen.height * (0.365f + i * 0.102f), (float)Screen.width * 0.1f, (float)Screen.height * 0.05f, 40, score);
+					MainMenu.showLabel(Screen.width * 0.32f, Screen.height * (0.365f + i * 0.102f), Screen.width * 0.1f, Screen.height * 0.05f, 40, score);
 					
 				}
-				string flag_name2 = "rangelist";
-				count_flag = AndroidManager.GetInstance().getPlayersCount(flag_name2);
+				string list_name2 = "rangelist";
+				players_count = AndroidManager.GetInstance().getPlayersCount(list_name2);
 				i = 0;
-				for (i = 0; i < count_flag; i++)
+				for (i = 0; i < players_count; i++)
 				{
-					flag = AndroidManager.GetInstance().getPlayerInfo(flag_name2, i, 0);
-					name = AndroidManager.GetInstance().getPlayerInfo(flag_name2, i, 1);
-					id = AndroidManager.GetInstance().getPlayerInfo(flag_name2, i, 2);
-					score = AndroidManager.GetInstance().getPlayerInfo(flag_name2, i, 3);
+					flag = AndroidManager.GetInstance().getPlayerInfo(list_name2, i, 0);
+					name = AndroidManager.GetInstance().getPlayerInfo(list_name2, i, 1);
+					id = AndroidManager.GetInstance().getPlayerInfo(list_name2, i, 2);
+					score = AndroidManager.GetInstance().getPlayerInfo(list_name2, i, 3);
 					
 					if (flag == "1")
 						MainMenu.default_color = Color.yellow;
 					else
 						MainMenu.default_color = Color.white;
-					MainMenu.showLabel((float)Screen.width * 0.5f, (float)Screen.height * (0.363f + i * 0.102f), (float)Screen.width * 0.1f, (float)Screen.height * 0.05f, 40, name);
-					
-						
-					if (flag == "1")
-						MainMenu.default_color = Color.yellow;
-					else
-						MainMenu.default_color = Color.white;
-					MainMenu.showLabel((float)Screen.width * 0.62f, (float)Screen.height * (0.363f + i * 0.102f), (float)Screen.width * 0.13f, (float)Screen.height * 0.05f, 40, id);
+					MainMenu.showLabel(Screen.width * 0.5f, Screen.height * (0.363f + i * 0.102f), Screen.width * 0.1f, Screen.height * 0.05f, 40, name);
 					
 						
 					if (flag == "1")
 						MainMenu.default_color = Color.yellow;
 					else
 						MainMenu.default_color = Color.white;
-					MainMenu.showLabel((float)Screen.width * 0.72f, (float)Screen.height * (0.365f + i * 0.102f), (float)Screen.width * 0.1f, (float)Screen.height * 0.05f, 40, score);
+					MainMenu.showLabel(Screen.width * 0.62f, Screen.height * (0.363f + i * 0.102f), Screen.width * 0.13f, Screen.height * 0.05f, 40, id);
+					
+						
+					if (flag == "1")
+						MainMenu.default_color = Color.yellow;
+					else
+						MainMenu.default_color = Color.white;
+					MainMenu.showLabel(Screen.width * 0.72f, Screen.height * (0.365f + i * 0.102f), Screen.width * 0.1f, Screen.height * 0.05f, 40, score);
 					
 				}
 			}
@@ -1480,9 +1465,6 @@ public class WorldUpdater : MonoBehaviour
 			if (alert_visible || show_zbyz_bool) {
 						GUI.enabled = false;
 				}
-				Rect pos = new Rect ();
-				Color c = Color.white;
-				Color c2 = c;
 
 			if(state == 4){
 				if(LevelSelection.isWillTutorial){
@@ -1548,11 +1530,11 @@ public class WorldUpdater : MonoBehaviour
 						}	
 					}
 
-					int show_1 = 0;
+					int result = 0;
 					if(MainMenu.currentLevel == 7){
-						show_1 = showButtonIAP_China (0, timeScale != 1, true);
-						if(show_1 > 0){
-							if (show_1  == 1) {
+						result = showButtonIAP_China (0, timeScale != 1, true);
+						if(result > 0){
+							if (result  == 1) {
 								//usa power para reducir velocidad
 								Debug.Log ("教学减速2........");
 								if(MainMenu.intents_left >= 0){
@@ -1568,9 +1550,9 @@ public class WorldUpdater : MonoBehaviour
 
 
 					if(MainMenu.currentLevel == 8){
-						show_1 = showButtonIAP_China (5, solucion_activa, true);
-						if (show_1 > 0) {
-							if (show_1 == 1) {
+						result = showButtonIAP_China (5, solucion_activa, true);
+						if (result > 0) {
+							if (result == 1) {
 								PlayerPrefs.SetInt("Teacher_" + MainMenu.currentWorld + "_" +  MainMenu.currentLevel, 1);
 								LevelSelection.isWillTutorial = true;
 							}
@@ -1681,9 +1663,9 @@ public class WorldUpdater : MonoBehaviour
 						}
 
 						if(selectedProps[4] == 1){
-							foreach (GameObject Player in respawns_cars)
+							foreach (GameObject car in respawns_cars)
 							{
-								Player.SetActive(false);
+								car.SetActive(false);
 								delBuyProps(4);
 							}
 						}
@@ -1759,15 +1741,15 @@ public class WorldUpdater : MonoBehaviour
 								PlayAddStarClipTime = Time.realtimeSinceStartup;
 								LevelSelection.RestFaileTimes (MainMenu.currentWorld, MainMenu.currentLevel);
 
-								int sub_stars_num = 3 - getSubStarsNumber(num_clicks, minClicks);
-								if (sub_stars_num < 0)
-									sub_stars_num = 0;
+								int stars_num = 3 - getSubStarsNumber(num_clicks, minClicks);
+								if (stars_num < 0)
+									stars_num = 0;
 								
-								if (sub_stars_num > 3)
-									sub_stars_num = 3;
+								if (stars_num > 3)
+									stars_num = 3;
 
 								if(FinishStarNumber == 0){
-									FinishStarNumber = sub_stars_num;
+									FinishStarNumber = stars_num;
 								}
 								PlayTimes = FinishStarNumber;
 
@@ -1837,14 +1819,14 @@ public class WorldUpdater : MonoBehaviour
 						tutorial_on = false;
 						showCoins();
 						Rect _real_rect_pauseBgRect = MainMenu.GetRealRect(190, 135, 850, 450);
-						string LevelCompletedRecord = null;
+						string levelRecord = null;
 						if (end == 2) {
-							LevelCompletedRecord = MainMenu.currentWorld + "-" + MainMenu.currentLevel;
+							levelRecord = MainMenu.currentWorld + "-" + MainMenu.currentLevel;
 							if (IsBannerAD) {
 								AndroidManager.GetInstance().ShowBanner(3);
 								IsBannerAD = false;
 								Debug.Log("IsBannerAD....."+IsBannerAD);
-								Umeng.GA.FinishLevel(LevelCompletedRecord);
+								Umeng.GA.FinishLevel(levelRecord);
 							}
 						
 						if(showFinishedAlert == 1){
@@ -1857,22 +1839,17 @@ public class WorldUpdater : MonoBehaviour
 							if (MainMenu.currentWorld == 0 && MainMenu.currentLevel == 5) {
 								msg = LocaleManager.getLiteral("RUMEN_TIPS");
 							}
-							MainMenu.showLabel(0, 0, (float)Screen.width, (float)Screen.height * 0.5f, 90,msg);
+							MainMenu.showLabel(0, 0, (float)Screen.width, Screen.height * 0.5f, 90,msg);
 							int i = 0;
-							float size_button1 = Screen.width * 0.1f;
 							butstyle.normal.background = (Texture2D)tex_star;
 				            
 				            float star_delay_time = 0.5f;
-				            float star_alpha = 0;
 							int fns = FinishStarNumber;
 							for (i = 0; i < fns; i++) 
 							{
 								if (Time.realtimeSinceStartup - time_finish < star_delay_time * i)
 									continue;
 				                
-								star_alpha = ((Time.realtimeSinceStartup - time_finish) - star_delay_time * i) / star_delay_time;
-								if (star_alpha > 1)
-									star_alpha = 1;
 								Rect rect_tut_star = MainMenu.GetRealRect(330 + i*230, 288, 128, 128);
 								GUI.Button(rect_tut_star, "", butstyle);
 								if (i == fns - 1 && PlayerPrefs.GetInt("WXShareTeache", 0) == 0
@@ -1960,14 +1937,14 @@ public class WorldUpdater : MonoBehaviour
 						else if (end == 1)
 						{
 							Debug.Log("过关失败 isShowFailSHLiBao:" + isShowFailSHLiBao);
-							LevelCompletedRecord = MainMenu.currentWorld + "-" + MainMenu.currentLevel;
-							Debug.Log("fail level......" + LevelCompletedRecord);
+							levelRecord = MainMenu.currentWorld + "-" + MainMenu.currentLevel;
+							Debug.Log("fail level......" + levelRecord);
 							if (isAd)
 							{
 								AndroidManager.GetInstance().ShowAD(1);
 								Debug.Log("ShowAD......");
 								isAd = false;
-								Umeng.GA.FailLevel(LevelCompletedRecord);
+								Umeng.GA.FailLevel(levelRecord);
 							}
 							
 							if (isShowFailSHLiBao)
@@ -1990,7 +1967,7 @@ public class WorldUpdater : MonoBehaviour
 							if(showFinishedAlert == 1){
 								showGameResultBG(_real_rect_pauseBgRect);
 								
-									MainMenu.showLabel(0, 0, (float)Screen.width, (float)Screen.height * 0.5f, 90, LocaleManager.getLiteral("FAILED_WORDS1"));
+									MainMenu.showLabel(0, 0, (float)Screen.width, Screen.height * 0.5f, 90, LocaleManager.getLiteral("FAILED_WORDS1"));
 									Rect rect_use_hint = MainMenu.GetRealRect(340, 265, 744, 164);
 									butstyle.normal.background = (Texture2D)tex_levels;
 									if (GUI.Button (rect_button_levels, "", butstyle)) {
@@ -2027,7 +2004,7 @@ public class WorldUpdater : MonoBehaviour
 												}
 										}
 									}
-									MainMenu.showLabel((float)Screen.width * 0.02f, (float)Screen.height * 0.24f, (float)Screen.width, (float)Screen.height * 0.5f, 70, LocaleManager.getLiteral("FAILED_WORDS3"));
+									MainMenu.showLabel(Screen.width * 0.02f, Screen.height * 0.24f, (float)Screen.width, Screen.height * 0.5f, 70, LocaleManager.getLiteral("FAILED_WORDS3"));
 									butstyle.normal.background = (Texture2D)tex_restart;
 									if (GUI.Button (rect_button_restart, "", butstyle) && !LevelSelection.isWillTutorial) {
 										showFinishedAlert = 0;
@@ -2037,7 +2014,7 @@ public class WorldUpdater : MonoBehaviour
 									} else {
 										butstyle.normal.background = (Texture2D)tex_icon1;
 										bool hintClicked = GUI.Button (rect_use_hint, "", butstyle);
-										MainMenu.showLabel((float)Screen.width * 0.04f, (float)Screen.height * 0.24f, (float)Screen.width, (float)Screen.height * 0.5f, 70, LocaleManager.getLiteral("FAILED_WORDS2"));
+										MainMenu.showLabel(Screen.width * 0.04f, Screen.height * 0.24f, (float)Screen.width, Screen.height * 0.5f, 70, LocaleManager.getLiteral("FAILED_WORDS2"));
 										butstyle.normal.background = (Texture2D)tex_usehint;
 										if (GUI.Button (rect_button_usehint, "", butstyle)) {
 											hintClicked = true;
@@ -2124,33 +2101,33 @@ public class WorldUpdater : MonoBehaviour
 
 			GUI.DrawTexture(MainMenu.GetRealRect(190, 21, 500, 500), tex_FailedDikuang1light);
 			int type = 5;
-			Texture temp = tex_FailedHintProp;
-			Texture tempTips = tex_FailedHintPropTips;
+			Texture propTex = tex_FailedHintProp;
+			Texture propTips = tex_FailedHintPropTips;
 			Debug.Log("有黑车 hay_fantasmas:" + hay_fantasmas + ",有汽车 hay_coches:" + hay_coches);
 			if(hay_fantasmas || hay_coches)
 			{
 				type = 3;
-				temp = tex_Failedfantasmas;
-				tempTips = tex_FailedfantasmasTips;
+				propTex = tex_Failedfantasmas;
+				propTips = tex_FailedfantasmasTips;
 				if(hay_fantasmas && hay_coches)
 				{
 					int tempType = UnityEngine.Random.Range(0, 2);
 					if (tempType == 0)
 					{
 						type = 4;
-						temp = tex_Failedcoches;
-						tempTips = tex_FailedcochesTips;
+						propTex = tex_Failedcoches;
+						propTips = tex_FailedcochesTips;
 					}
 				}
 				if(hay_coches){
 					type = 4;
-					temp = tex_Failedcoches;
-					tempTips = tex_FailedcochesTips;
+					propTex = tex_Failedcoches;
+					propTips = tex_FailedcochesTips;
 				}
 			}
 
-			GUI.DrawTexture(MainMenu.GetRealRect(335, 125, 200, 200), temp);
-			GUI.DrawTexture(MainMenu.GetRealRect(200, 350, 500, 35), tempTips);
+			GUI.DrawTexture(MainMenu.GetRealRect(335, 125, 200, 200), propTex);
+			GUI.DrawTexture(MainMenu.GetRealRect(200, 350, 500, 35), propTips);
 
 			alertstyle.normal.background = (Texture2D)tex_no;
 			if (GUI.Button(MainMenu.GetRealRect(240, 410, 150, 80), "", alertstyle))
@@ -2212,13 +2189,13 @@ public class WorldUpdater : MonoBehaviour
 		}
 		
 		public virtual string getSuccessAlertTitle(int starsNum){
-			string[] the_arr_2 = new string[4]{
+			string[] msg_arr = new string[4]{
 				LocaleManager.getLiteral ("LEVEL_COMPLETE"),
 				"不错!", 
 				"很好!", 
 				"棒极了!"
 			};
-			string msg = the_arr_2[starsNum];
+			string msg = msg_arr[starsNum];
 			if (MainMenu.currentWorld == 0 && MainMenu.currentLevel == 1) {
 				msg = LocaleManager.getLiteral ("RUMEN_TIPS");
 			}
@@ -2278,7 +2255,6 @@ public class WorldUpdater : MonoBehaviour
 		{
 
 		Rect rect = new Rect ();
-		rect = MainMenu.GetRealRect (0, 0, 0, 0);
 
 			bool first = true;
 		float x_pos = 1;
@@ -2290,7 +2266,7 @@ public class WorldUpdater : MonoBehaviour
 				first = false;
 			}
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
-			MainMenu.showLabel((float)Screen.width * 0.78f, (float)Screen.height * 0.035f, (float)Screen.width * 0.19f, (float)Screen.height * 0.2f, 45, "" + gold_earned + "/" + this.targetMoney);
+			MainMenu.showLabel(Screen.width * 0.78f, Screen.height * 0.035f, Screen.width * 0.19f, Screen.height * 0.2f, 45, "" + gold_earned + "/" + this.targetMoney);
 			rect = MainMenu.GetRealRect (950, 15, 47, 47);
 			buttonstyle.normal.background = (Texture2D)tex_gold;
 			GUI.Button (rect, "", buttonstyle);
@@ -2302,7 +2278,7 @@ public class WorldUpdater : MonoBehaviour
 				first = false;
 			}
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
-			MainMenu.showLabel((float)Screen.width * 0.88f, (float)Screen.height * 0.035f, (float)Screen.width * 0.1f, (float)Screen.height * 0.2f, 45, "" + num_tnt_restantes);
+			MainMenu.showLabel(Screen.width * 0.88f, Screen.height * 0.035f, Screen.width * 0.1f, Screen.height * 0.2f, 45, "" + num_tnt_restantes);
 			rect = MainMenu.GetRealRect (1060, 12, 50, 50);
 			buttonstyle.normal.background = (Texture2D)tex_bomb;
 			GUI.Button (rect, "", buttonstyle);
@@ -2316,8 +2292,8 @@ public class WorldUpdater : MonoBehaviour
 								first = false;
 						}
 				MainMenu.default_anchor = TextAnchor.UpperLeft;
-				MainMenu.showLabel((float)Screen.width * x_pos, (float)Screen.height * 0.035f, (float)Screen.width * 0.1f, (float)Screen.height * 0.2f, 45, "" + passengers_earned [i] + "/" + targetPassengers [i]);
-				rect = new Rect ((float)Screen.width * (x_pos - 0.04f), (float)Screen.width * 0.002f, (float)Screen.width * (0.045f) * 150/230, (float)Screen.width * 0.045f);
+				MainMenu.showLabel(Screen.width * x_pos, Screen.height * 0.035f, Screen.width * 0.1f, Screen.height * 0.2f, 45, "" + passengers_earned [i] + "/" + targetPassengers [i]);
+				rect = new Rect (Screen.width * (x_pos - 0.04f), Screen.width * 0.002f, Screen.width * (0.045f) * 150/230, Screen.width * 0.045f);
 				buttonstyle.normal.background = (Texture2D)tex_passengers [i];
 				GUI.Button (rect, "", buttonstyle);
 				first = true;
@@ -2335,7 +2311,7 @@ public class WorldUpdater : MonoBehaviour
 					}
 		MainMenu.default_anchor = TextAnchor.UpperLeft;
 
-		MainMenu.showLabel((float)Screen.width * 0.71f, (float)Screen.height * 0.035f, (float)Screen.width * 0.2f, (float)Screen.height * 0.2f, 45, "" + realNum);
+		MainMenu.showLabel(Screen.width * 0.71f, Screen.height * 0.035f, Screen.width * 0.2f, Screen.height * 0.2f, 45, "" + realNum);
 
 		rect = MainMenu.GetRealRect (845, 15, 47, 47);
 
@@ -2353,7 +2329,7 @@ public virtual void showTeachWords(){
 	buttonstyle.normal.background = (Texture2D)tex_teacherwordbg;
 	if(MainMenu.currentLevel == 8){
 		GUI.Box (MainMenu.GetRealRect (320, 150, 640, 144), "", buttonstyle);
-		MainMenu.showLabel ((float)Screen.width * 0.31f, (float)Screen.height * 0.2f, (float)Screen.width * 0.38f, (float)Screen.height * 0.2f, 55,LocaleManager.getLiteral ("TEACH_HINT"));
+		MainMenu.showLabel (Screen.width * 0.31f, Screen.height * 0.2f, Screen.width * 0.38f, Screen.height * 0.2f, 55,LocaleManager.getLiteral ("TEACH_HINT"));
 	}
 }
 
@@ -2414,14 +2390,11 @@ public virtual void getServerDate(){
 
  public virtual IEnumerator WaitForRequestGetServerTime(WWW response) {
 	yield return response; 
-	bool canGetServerTime = false;
 	if (response.error != null) {
 		Debug.Log("WorldUpdater Error:"+response.error);
 		MainMenu.intents_left_last_time = System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss");
-		canGetServerTime = false;
 	} else {
 		MainMenu.intents_left_last_time = response.text;
-		canGetServerTime = true;
 	}
 		if (AndroidManager.SurplusTime <= 0) {
 			AndroidManager.SurplusTime = MainMenu.RecoveryOneIntentLeftTime;
@@ -2484,7 +2457,7 @@ public virtual void getServerDate(){
 			InAppPayments.ShowBuyLeft(true);
 		}
 		MainMenu.default_anchor = TextAnchor.LowerCenter;
-		MainMenu.showLabel(0, 0, (float)Screen.width, (float)Screen.height*0.8f, 90,msg);
+		MainMenu.showLabel(0, 0, (float)Screen.width, Screen.height*0.8f, 90,msg);
 		c.a = alpha;
 		GUI.color = c;
 
@@ -2515,8 +2488,8 @@ public virtual void getServerDate(){
 
 	public static void createTutorialText(string t, Texture i) {
 		if (i != null) {
-			tutorial_img_rect2 = new Rect(tutorial_rect.xMin + (float)tutorial_rect.width * 0.01F, tutorial_rect.yMin - (float)tutorial_rect.height * 0.2F, (float)tutorial_rect.height * 1f * i.width / i.height, (float)tutorial_rect.height*1f);
-			tutorial_img_rect2_original = new Rect(tutorial_rect.xMin + (float)tutorial_rect.width * 0.01F, tutorial_rect.yMin - (float)tutorial_rect.height * 0.2F, (float)tutorial_rect.height * 1f * i.width / i.height, (float)tutorial_rect.height*1f);
+			tutorial_img_rect2 = new Rect(tutorial_rect.xMin + tutorial_rect.width * 0.01F, tutorial_rect.yMin - tutorial_rect.height * 0.2F, tutorial_rect.height * 1f * i.width / i.height, tutorial_rect.height*1f);
+			tutorial_img_rect2_original = new Rect(tutorial_rect.xMin + tutorial_rect.width * 0.01F, tutorial_rect.yMin - tutorial_rect.height * 0.2F, tutorial_rect.height * 1f * i.width / i.height, tutorial_rect.height*1f);
 			tutorial_img = i;
 		} else {
 			tutorial_img = null;
@@ -2535,9 +2508,8 @@ public virtual void getServerDate(){
 			tutorial_rect = tutorial_rect_original;
 			float seconds = Time.realtimeSinceStartup - tutorial_time;
 			if (seconds < 1) {
-				float alpha_bottom_tut = seconds;
 				Color c = GUI.color;
-				c.a = alpha_bottom_tut;
+				c.a = seconds;
 				GUI.color = c;
 			}
 			
@@ -2611,9 +2583,9 @@ public virtual void getServerDate(){
 public virtual void showCheckPoints(){
 	MainMenu.default_anchor = TextAnchor.UpperLeft;
 	if (MainMenu.currentLevel > 9) {
-		MainMenu.showLabel ((float)Screen.width * 0.015f, (float)Screen.height * 0.035f, rect_bg2.width, rect_bg2.height * 0.8f, 50, LocaleManager.getLiteral ("NIVEL_NUMBER", "nivel", "" + MainMenu.currentLevel));
+		MainMenu.showLabel (Screen.width * 0.015f, Screen.height * 0.035f, rect_bg2.width, rect_bg2.height * 0.8f, 50, LocaleManager.getLiteral ("NIVEL_NUMBER", "nivel", "" + MainMenu.currentLevel));
 	} else {
-		MainMenu.showLabel ((float)Screen.width * 0.02f, (float)Screen.height * 0.035f, rect_bg2.width, rect_bg2.height * 0.8f, 50, LocaleManager.getLiteral ("NIVEL_NUMBER", "nivel", "" + MainMenu.currentLevel));
+		MainMenu.showLabel (Screen.width * 0.02f, Screen.height * 0.035f, rect_bg2.width, rect_bg2.height * 0.8f, 50, LocaleManager.getLiteral ("NIVEL_NUMBER", "nivel", "" + MainMenu.currentLevel));
 	}
 }
 
@@ -2627,7 +2599,7 @@ public virtual void showCheckPoints(){
 				intentRes = LocaleManager.getLiteral ("INTENTS_LEFT_INFINITE");
 			else
 				intentRes = LocaleManager.getLiteral ("INTENTS_WORD", "nivel", "" + MainMenu.intents_left);
-	MainMenu.showLabel ((float)Screen.width * 0.12f, (float)Screen.height * 0.023f, (float)Screen.width * 0.2f, (float)Screen.width * 0.04f, 50, intentRes);
+	MainMenu.showLabel (Screen.width * 0.12f, Screen.height * 0.023f, Screen.width * 0.2f, Screen.width * 0.04f, 50, intentRes);
 		buttonstyle.normal.background = (Texture2D)tex_buyintentsleftbtn;
 	if (GUI.Button(rect_button_buyintentsleft, "", buttonstyle))
 	{
@@ -2693,9 +2665,9 @@ public virtual void showCheckPoints(){
 	
 	
 	public virtual void removeAllCars() {
-		foreach (GameObject Player in respawns_cars)
+		foreach (GameObject car in respawns_cars)
 		{
-			Player.SetActive(false);
+			car.SetActive(false);
 			delBuyProps(4);
 		}
 	}
@@ -2729,7 +2701,7 @@ public virtual void showCheckPoints(){
 	}
 
 		public virtual float getTrainNormalSpeed(){
-			return LevelSelection.TrainNormalSpeed[(int)((MainMenu.currentLevel - 1)/6)];
+			return LevelSelection.TrainNormalSpeed[(MainMenu.currentLevel - 1)/6];
 	}
 	
 	public virtual void showCanUseProps() {
@@ -2738,13 +2710,11 @@ public virtual void showCheckPoints(){
 		}
 
 		showPropsBG (rect_propsBg);
-			Rect rect;
-			rect = new Rect ();
 	if (LevelSelection.usesCoins) {
-		int _result_price;
-			_result_price = showButtonIAP_China (0, timeScale != 1, false);
-			if (_result_price > 0) {
-				if (_result_price  == 1) {
+		int result;
+			result = showButtonIAP_China (0, timeScale != 1, false);
+			if (result > 0) {
+				if (result  == 1) {
 					//usa power para reducir velocidad
 					Debug.Log ("减速2........");
 					if(MainMenu.intents_left >= 0){
@@ -2755,9 +2725,9 @@ public virtual void showCheckPoints(){
 				}
 			}
 
-			_result_price = showButtonIAP_China (1, timeScale != 1, false);
-			if (_result_price > 0 ) {
-				if (_result_price == 1){ 
+			result = showButtonIAP_China (1, timeScale != 1, false);
+			if (result > 0 ) {
+				if (result == 1){ 
 					//usa downspeed para ir mas despacio
 					Debug.Log ("减速1......");
 					if(MainMenu.intents_left >= 0){
@@ -2769,9 +2739,9 @@ public virtual void showCheckPoints(){
 			}
 
 
-			_result_price = showButtonIAP_China (2, timeScale != 1, false);
-			if (_result_price > 0) {
-				if (_result_price == 1){ 
+			result = showButtonIAP_China (2, timeScale != 1, false);
+			if (result > 0) {
+				if (result == 1){ 
 					//usa speed normal para ir a velocidad normal
 					Debug.Log ("常速......");
 					if(MainMenu.intents_left >= 0){
@@ -2783,9 +2753,9 @@ public virtual void showCheckPoints(){
 			}
 
 			if (hay_fantasmas) {
-				_result_price = showButtonIAP_China (3, fantasmas_eliminados, false);
-				if (_result_price > 0) {
-					if (_result_price  == 1) {
+				result = showButtonIAP_China (3, fantasmas_eliminados, false);
+				if (result > 0) {
+					if (result  == 1) {
 						fantasmas_eliminados = true;
 						selectedProps[3] = 1;
 						saveBuyProps(3);
@@ -2796,9 +2766,9 @@ public virtual void showCheckPoints(){
 			
 			if (hay_coches) {
 				//usa carremove para quitar coches
-				_result_price = showButtonIAP_China (4, coches_eliminados, false);
-				if (_result_price > 0) {
-					if (_result_price  == 1) {
+				result = showButtonIAP_China (4, coches_eliminados, false);
+				if (result > 0) {
+					if (result  == 1) {
 
 						coches_eliminados = true;
 						selectedProps[4] = 1;
@@ -2808,9 +2778,9 @@ public virtual void showCheckPoints(){
 				}
 			}
 			
-			_result_price = showButtonIAP_China (5, solucion_activa, false);
-			if (_result_price > 0) {
-				if (_result_price == 1) {
+			result = showButtonIAP_China (5, solucion_activa, false);
+			if (result > 0) {
+				if (result == 1) {
 					LevelSelection.isWillTutorial = true;
 					Umeng.GA.Use("005", 1, 5000);
 				}
@@ -2860,7 +2830,6 @@ public virtual void showCheckPoints(){
 	}
 	
 	public virtual void showShopButton() {
-		bool clicked = false;
 		butstyle.normal.background = (Texture2D)tex_shopButton;
 		if(GUI.Button(rect_shopButton, "", butstyle)) {
 				if(state == 4){
@@ -2868,7 +2837,6 @@ public virtual void showCheckPoints(){
 				}else{
 					AudioSource.PlayClipAtPoint (click_clip, transform.position);
 					InAppPayments.ShowStore();
-					clicked = true;
 				}
 		}
 	}
@@ -2876,10 +2844,7 @@ public virtual void showCheckPoints(){
 	public virtual void showCoins ()
 {
 	Rect r;
-	r = new Rect ();
-	bool first = true;
 		float x_pos = 0.65f;
-		int realNum = (this.FinishStarNumber);
 	if (!LevelSelection.usesCoins)
 		return;
 
@@ -2888,12 +2853,12 @@ public virtual void showCheckPoints(){
 	r = MainMenu.GetRealRect (845, 15, 47, 47);
 	GUI.DrawTexture (r, tex_star, ScaleMode.StretchToFill);
 	MainMenu.default_anchor = TextAnchor.UpperLeft;
-	MainMenu.showLabel((float)Screen.width * 0.71f, (float)Screen.height * 0.035f, (float)Screen.width * 0.2f, (float)Screen.height * 0.2f, 45, MainMenu.formatNumber (""+CountEarnStarsNumber));
+	MainMenu.showLabel(Screen.width * 0.71f, Screen.height * 0.035f, Screen.width * 0.2f, Screen.height * 0.2f, 45, MainMenu.formatNumber (""+CountEarnStarsNumber));
 
 	r = MainMenu.GetRealRect (960, 15, 47, 47);
 	GUI.DrawTexture (r, tex_gold, ScaleMode.StretchToFill);
 	MainMenu.default_anchor = TextAnchor.UpperLeft;
-	MainMenu.showLabel((float)Screen.width * 0.79f, (float)Screen.height * 0.035f, (float)Screen.width * 0.2f, (float)Screen.height * 0.2f, 45, MainMenu.formatNumber (""+CountMyCoinsNumber));
+	MainMenu.showLabel(Screen.width * 0.79f, Screen.height * 0.035f, Screen.width * 0.2f, Screen.height * 0.2f, 45, MainMenu.formatNumber (""+CountMyCoinsNumber));
 
 	butstyle.normal.background = null;
 	
@@ -2909,7 +2874,7 @@ public virtual void showCheckPoints(){
 
 			MainMenu.default_anchor = TextAnchor.UpperCenter;
 			MainMenu.default_color = Color.red;
-			MainMenu.showLabel((float)Screen.width * (0.7f + 0.01f * Mathf.Cos (time*10)), (float)Screen.height * 0.2f - (float)Screen.height * 0.2f*(time/3), (float)Screen.width * 0.2f, (float)Screen.height * 0.2f, 30 + 60*time/3, "+" + MainMenu.formatNumber (""+awarded_coins));
+			MainMenu.showLabel(Screen.width * (0.7f + 0.01f * Mathf.Cos (time*10)), Screen.height * 0.2f - Screen.height * 0.2f*(time/3), Screen.width * 0.2f, Screen.height * 0.2f, 30 + 60*time/3, "+" + MainMenu.formatNumber (""+awarded_coins));
 
 				Color full = GUI.color;
 				full.a = 1;
@@ -2935,7 +2900,7 @@ public virtual void showCheckPoints(){
 				}
 				MainMenu.default_anchor = TextAnchor.UpperCenter;
 				MainMenu.default_color = Color.red;
-		MainMenu.showLabel((float)Screen.width * (x_pos - 0.1f + 0.01f * Mathf.Cos (time*10)), (float)Screen.height * 0.2f - (float)Screen.height * 0.2f*(time/3), (float)Screen.width * 0.2f, (float)Screen.height * 0.2f, 60 + 30*time/3, "+" + MainMenu.formatNumber (""+awarded_stars));
+		MainMenu.showLabel(Screen.width * (x_pos - 0.1f + 0.01f * Mathf.Cos (time*10)), Screen.height * 0.2f - Screen.height * 0.2f*(time/3), Screen.width * 0.2f, Screen.height * 0.2f, 60 + 30*time/3, "+" + MainMenu.formatNumber (""+awarded_stars));
 
 				Color full = GUI.color;
 				full.a = 1;
@@ -2954,9 +2919,9 @@ public virtual void showCheckPoints(){
 	{
 		if (pauseStatus == false) {
 			Debug.Log("############# " + pauseStatus);
-			string date2 = System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss");
-			string date1 = PlayerPrefs.GetString("intentsLeftLastTime", "");
-			double timeDiffSeconds = System.DateTime.Parse(date2).Subtract(System.DateTime.Parse(date1)).TotalSeconds;
+			string now = System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss");
+			string lastTime = PlayerPrefs.GetString("intentsLeftLastTime", "");
+			double timeDiffSeconds = System.DateTime.Parse(now).Subtract(System.DateTime.Parse(lastTime)).TotalSeconds;
 			int recoveryIntentsLeft = (int)(timeDiffSeconds / MainMenu.RecoveryOneIntentLeftTime);
 			int timeLeftByDiff = (int)(timeDiffSeconds % MainMenu.RecoveryOneIntentLeftTime);
 			if (recoveryIntentsLeft >= 1) {
@@ -2966,7 +2931,7 @@ public virtual void showCheckPoints(){
 					MainMenu.intents_left += recoveryIntentsLeft;
 				}
 				PlayerPrefs.SetInt("intents_left", MainMenu.intents_left);
-				PlayerPrefs.SetString("intentsLeftLastTime", date2);
+				PlayerPrefs.SetString("intentsLeftLastTime", now);
 				PlayerPrefs.Save();
 			}
 			if (MainMenu.intents_left < MainMenu.DefaultIntentsLeft) {
